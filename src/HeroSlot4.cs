@@ -1,0 +1,24 @@
+using UnityEngine;
+using Spine.Unity;
+
+public class HeroSlot4 : HeroBase
+{
+    [SerializeField] GameObject bulletPrefab;
+
+    /// <summary>
+    /// e is set by Attack before this runs. Any bomb type takes the multi-target path, and slot 4
+    /// shows snow.
+    /// </summary>
+    public override void OnAttack()
+    {
+        SoundManager.PlaySound("effect_skill4");
+        if (e.bomb != BombType.None) 
+        {
+            AttackSpecial(bulletPrefab, 4);
+        }
+        else 
+        {
+            AttackNormal(bulletPrefab, 4);
+        }
+    }
+}

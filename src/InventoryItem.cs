@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no fields or methods, so creating one stores nothing.
+/// </summary>
+public class InventoryItem
+{
+}

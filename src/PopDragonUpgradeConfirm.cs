@@ -1,0 +1,39 @@
+using UnityEngine;
+using TMPro;
+
+public class PopDragonUpgradeConfirm : PopConfirmBase
+{
+    [SerializeField]
+    TextMeshProUGUI txtMessage;
+
+    PopDragonDetail popDragonDetail;
+    DragonPrefs dragonPrefs;
+
+
+
+    private void SetMessage()
+    {
+        if (txtMessage != null)
+        {
+            // Shows the same cost entry as textCost on the detail board: cost[level] for the
+            // current level.
+            txtMessage.text = "" + GameData.instance.GetDataDragonById(dragonPrefs.id).cost[dragonPrefs.level];
+        }
+    }
+
+    public void SetReference(PopDragonDetail popDragonDetail, DragonPrefs dragonPrefs)
+    {
+        this.popDragonDetail = popDragonDetail;
+        this.dragonPrefs = dragonPrefs;
+
+        SetMessage();
+    }
+
+    public override void OnClickConfirm()
+    {
+        // Raises the level, then redraws the detail board so its labels and cost follow it.
+        dragonPrefs.level++;
+
+        popDragonDetail.UpgradeOptions();
+    }
+}

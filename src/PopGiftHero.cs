@@ -1,0 +1,18 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+public class PopGiftHero : PopBase
+{
+    public void onClickClose()
+    {
+        CloseDialog();
+    }
+    public void onClickPurchase()
+    {
+        // Hides the object directly instead of going through CloseDialog.
+        InappController.Buy("com.mirorex.gem.blitz.match3.rpg.heropack");
+        SoundManager.PlaySoundUI("effect_button1");
+        gameObject.SetActive(false);
+    }
+
+}

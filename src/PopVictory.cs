@@ -1,0 +1,57 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using UniRx;
+
+public class PopVictory : PopBase {
+	[SerializeField] Transform skeletonRoot;
+	[SerializeField] Button btnCapture;
+	[SerializeField] Button btnRelease;
+	[SerializeField] TextMeshProUGUI txtName;
+	DataHeroes dataHero;
+	private void Start() {
+		btnCapture.onClick.AsObservable().Subscribe(_ => {//show popWin
+			SoundManager.PlaySoundUI("effect_capture");
+			UIManager.instance.ShowPopWin();
+			CloseDialog();
+		});
+
+		btnRelease.onClick.AsObservable().Subscribe(_ => {//show popWin without capture
+			SoundManager.PlaySoundUI("effect_discard");
+			UIManager.instance.ShowPopWin();
+			CloseDialog();
+		});
+	}
+
+	/// <summary>
+	/// Must run before the dialog opens, because OnOpen reads dataHero.
+	/// </summary>
+	public void Init(DataHeroes dataHero)
+	{
+		this.dataHero = dataHero;
+	}
+	public override void OnOpen()
+	{
+		// Loads the hero prefab by id. The looping "victory" animation is set while MonsterBase
+		// still exists, and then that component is removed from this display copy.
+		GameObject obj = Instantiate(Resources.Load<GameObject>("monster_ingame/" + dataHero.id));
+		obj.transform.SetParent(skeletonRoot, false);
+		obj.transform.localPosition = Vector2.zero;
+		obj.GetComponent<MonsterBase>().SetAnimation("victory", true);
+		if (obj.GetComponent<MonsterBase>())
+			Destroy(obj.GetComponent<MonsterBase>());
+		txtName.text = dataHero.namae;
+	}
+
+	public override void OnClose()
+	{
+		// Removes only MonsterBase components. The child objects themselves stay under
+		// skeletonRoot.
+		int childSize = skeletonRoot.childCount;
+		for (int i = 0; i < childSize; i++) {
+			if(skeletonRoot.GetChild(i).GetComponent<MonsterBase>())
+				Destroy(skeletonRoot.GetChild(i).GetComponent<MonsterBase>());
+		}
+	}
+}
