@@ -100,13 +100,7 @@ public class GameManager : MonoBehaviour
     #region extend
     public HeroPrefs GetHeroPrefsById(string id)
     {
-        // Linear search by id. Returns null when no hero prefs match.
-        for (int i = 0; i < GamePlayerPrefs.HeroPrefs.Length; i++)
-        {
-            if (GamePlayerPrefs.HeroPrefs[i].id.Equals(id))
-                return GamePlayerPrefs.HeroPrefs[i];
-        }
-        return null;
+        return GameData.instance.GetHeroPrefsById(id);
     }
     #endregion
 
@@ -139,7 +133,7 @@ public class GameManager : MonoBehaviour
         GameData.instance.IsFlagNextButton = false;
         GameData.instance.IsFlagUpButton = false;
 
-        if (GameData.instance.currentMode.Value == GameMode.Normal)
+        if (GameData.instance.currentMode.Value == GameMode.Easy)
         {
             dataMap = dataMaps[GameData.instance.currentLevel];
             // Every level whose id is a positive multiple of 25 plays the final-battle music in

@@ -55,7 +55,7 @@ public class LevelSceneManager : MonoBehaviour
     private AnimationCurve myCurve;
 
     private int m_LastUnlock;
-    private string OnlineTimeUrl = "https://onlinetime.example/exec";
+    [SerializeField] private string OnlineTimeUrl = "https://onlinetime.example/exec";
 
     /// <summary>
     /// Returns the index of the island before the first one whose Lands value is below 1, or the

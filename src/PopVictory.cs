@@ -13,6 +13,8 @@ public class PopVictory : PopBase {
 	private void Start() {
 		btnCapture.onClick.AsObservable().Subscribe(_ => {//show popWin
 			SoundManager.PlaySoundUI("effect_capture");
+			HeroPrefs boss = GameData.instance.GetHeroPrefsById(dataHero.id);
+			if (boss.unlock == 0) { boss.unlock = 1; boss.level = 1; }
 			UIManager.instance.ShowPopWin();
 			CloseDialog();
 		});

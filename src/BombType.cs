@@ -1,0 +1,7 @@
+public enum BombType
+{
+    None,
+    Adjacent,
+    RowAndColumn,
+    Color
+}
