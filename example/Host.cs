@@ -25,7 +25,10 @@ public static class Host
     {
         Engine.Reset();
         Application.persistentDataPath = persistentDataPath;
-        ResetStatics(typeof(GameManager).Assembly);
+        ResetStatics(typeof(GameManager).Assembly.GetTypes());
+        // The plug-ins' own state (an ad fetched, the store's pay switch, the active social platform) is per process too.
+        var plugins = new[] { "Heyzap", "Facebook.Unity", "GooglePlayGames", "UnityEngine.Purchasing" };
+        ResetStatics(typeof(Engine).Assembly.GetTypes().Where(t => t == typeof(Social) || plugins.Any(n => (t.Namespace ?? "").StartsWith(n))));
         UnityEngine.Random.InitState(seed);
         Quit = false;
         Prefabs.Register();
@@ -38,9 +41,9 @@ public static class Host
     }
 
     /// <summary>Static fields back to their defaults, then each type initializer again: the state of a fresh process.</summary>
-    static void ResetStatics(Assembly assembly)
+    static void ResetStatics(IEnumerable<Type> all)
     {
-        var types = assembly.GetTypes().Where(t => !t.ContainsGenericParameters).ToList();
+        var types = all.Where(t => !t.ContainsGenericParameters).ToList();
         foreach (var type in types)
             foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (!field.IsLiteral && !field.IsInitOnly)

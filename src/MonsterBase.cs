@@ -4,10 +4,12 @@ using Spine.Unity;
 /// <summary>
 /// An enemy walking left along its lane to the fence. GameManager spawns it (at spawnX, under the
 /// lane's land root) and adds it to gm.enemies; the monster removes itself when it dies.
-/// Distances and speeds are in canvas units (one world unit is one canvas unit).
+/// speed and atk_distance are in the units Boss00 and TrapBox set them in, 100 canvas units each.
 /// </summary>
 public class MonsterBase : MonoBehaviour
 {
+    // Canvas units in one unit of speed and atk_distance.
+    private const float UnitScale = 100f;
     // Knock-back of Push, in canvas units.
     private const float PushDistance = 10f;
     private const float TrapTime = 3f;
@@ -78,12 +80,12 @@ public class MonsterBase : MonoBehaviour
         hp = 50;
         dmg = 10;
         def = 0;
-        speed = 30f;
+        speed = 0.3f;
         timeAtkDelay = 2f;
         interval = timeAtkDelay;
         atk_min = 0.7f;
         atk_max = 1f;
-        atk_distance = 40f;
+        atk_distance = 0.4f;
         dmgMultiplier = 1;
     }
 
@@ -106,11 +108,11 @@ public class MonsterBase : MonoBehaviour
         mushroomTime -= Time.deltaTime;
 
         float x = transform.position.x;
-        if (targetFence == null || x - targetFence.transform.position.x > atk_distance)
+        if (targetFence == null || x - targetFence.transform.position.x > atk_distance * UnitScale)
         {
             if (clampTime <= 0f)
             {
-                float step = speed * Time.deltaTime * (mushroomTime > 0f ? 0.5f : 1f);
+                float step = speed * UnitScale * Time.deltaTime * (mushroomTime > 0f ? 0.5f : 1f);
                 transform.position = transform.position - new Vector3(step, 0f, 0f);
             }
         }
