@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 
 namespace Stubs
 {
@@ -25,7 +26,9 @@ namespace Stubs
             listener = new HttpListener();
             listener.Prefixes.Add(url);
             listener.Start();
-            Serve(listener);
+            // On the thread pool, so no caller's synchronization context waits on the endless loop.
+            var server = listener;
+            Task.Run(() => Serve(server));
             return url;
         }
 
@@ -36,7 +39,7 @@ namespace Stubs
             url = null;
         }
 
-        static async void Serve(HttpListener server)
+        static async Task Serve(HttpListener server)
         {
             while (server.IsListening)
             {
