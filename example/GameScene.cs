@@ -170,7 +170,7 @@ public static class GameScene
     static void MakeBoardPrefabs()
     {
         tile = Asset("Tile", typeof(Image), typeof(Tile));
-        hint = Efx("Hint");
+        hint = Asset("Hint", typeof(Image));
         gems = new GameObject[6];
         breaks = new GameObject[4];
         rowColumnBombs = new GameObject[(int)MatchValue.None];

@@ -168,9 +168,13 @@ public static class SharedPopups
         Build.Set(detail, "popUpgradeConfirm", Prefabs.UpgradeConfirm);
         Build.Set(detail, "popTrashConfirm", Prefabs.TrashConfirm);
         Build.Set(detail, "heroTransform", Build.Go("hero", detailRoot).transform);
-        Images(detail, detailRoot, "cardBack", "starBack", "propBack", "star1", "star2", "star3", "star4", "star5", "star6", "imgProp", "spriteCost");
+        Images(detail, detailRoot, "cardBack", "starBack", "propBack", "star1", "star2", "star3", "star4", "star5", "star6", "imgProp");
         Texts(detail, detailRoot, "levelText1", "nameText", "descText", "skillText", "levelText2", "nextLevelText", "dmgText1", "dmgText2",
-            "dmgText3", "dmgText4", "nextDmgText1", "nextDmgText2", "nextDmgText3", "nextDmgText4", "costText");
+            "dmgText3", "dmgText4", "nextDmgText1", "nextDmgText2", "nextDmgText3", "nextDmgText4");
+        // The cost row (hidden at the top level) holds its icon and text.
+        var cost = Build.Go("cost", detailRoot).transform;
+        Images(detail, cost, "spriteCost");
+        Texts(detail, cost, "costText");
         Arts(detail, "spriteRest", "spriteFight", "coinSprite", "diamondSprite");
         var select = Build.Btn("btnSelect", detailRoot);
         Build.Set(detail, "btnSelect", select);
