@@ -9,7 +9,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)clock; } }
         public static double timeAsDouble { get { return clock; } }
-        public static float unscaledTime { get { return (float)unscaledClock; } }
         public static float realtimeSinceStartup { get { return (float)unscaledClock; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
