@@ -113,6 +113,8 @@ public static class Host
                 {
                     Input.mousePosition = new Vector3(I(0), I(1), 0);
                     Input.SetMouseButton(0, true);
+                    // An open popup covers the screen, so the pointer is then over UI.
+                    EventSystem.current.pointerOverUI = OnScreen().Any(v => v.go.GetComponent<CanvasGroup>() is CanvasGroup g && g.blocksRaycasts);
                 });
             case "release": return Press(() => Input.SetMouseButton(0, false));
             case "wait": Wait(float.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture)); return "";

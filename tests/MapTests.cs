@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>The stage map of a land (jobs P1-P11), and what a win records (PopWin).</summary>
@@ -66,7 +65,7 @@ public class MapTests : Play
         Assert.Equal(5f, camera.position.x, 2);
         Run("touch 700 1100", "touch -3000 1100", "release");
         Assert.Equal(25.8f, camera.position.x, 2); // the map's right edge less half a view
-        EventSystem.current.pointerOverUI = true;
+        Click("btnSetting");
         Run("touch 0 1100", "touch 700 1100", "release");
         Assert.Equal(25.8f, camera.position.x, 2);
     }
