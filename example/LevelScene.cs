@@ -43,12 +43,7 @@ public static class LevelScene
             bird.verticalSpeed = 1;
             bird.aplitude = 0.3f;
 
-            var hero = SharedPopups.Hero(canvas);
-            Build.Set(level, "popHero", hero.gameObject);
-            Build.Set(level, "popDragon", SharedPopups.Dragon(canvas).gameObject);
-            Build.Set(level, "popStore", SharedPopups.Store(canvas, hero).gameObject);
-            Build.Set(level, "popSetting", SharedPopups.Setting(canvas).gameObject);
-            Build.Set(level, "popGift", SharedPopups.Gift(canvas).gameObject);
+            SharedPopups.Place(level, canvas);
 
             // The login gift and the three one-time packs: their buttons open their popups.
             var login = SharedPopups.Pack<PopGiftLogin>("PopGiftLogin", canvas);

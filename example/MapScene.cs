@@ -29,12 +29,7 @@ public static class MapScene
             Build.Set(map, "btnGift", Build.Btn("btnGift", canvas, map, "OnClickGift"));
             Build.Btn("btnRate", canvas, map, "ShowRate");
 
-            var hero = SharedPopups.Hero(canvas);
-            Build.Set(map, "popHero", hero.gameObject);
-            Build.Set(map, "popDragon", SharedPopups.Dragon(canvas).gameObject);
-            Build.Set(map, "popStore", SharedPopups.Store(canvas, hero).gameObject);
-            Build.Set(map, "popSetting", SharedPopups.Setting(canvas).gameObject);
-            Build.Set(map, "popGift", SharedPopups.Gift(canvas).gameObject);
+            SharedPopups.Place(map, canvas);
 
             var battle = SharedPopups.Pop<PopBattleConfirm>("PopBattleConfirm", canvas, out var root);
             SharedPopups.Buttons(battle, root, "btnFight", "btnClose");

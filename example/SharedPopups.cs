@@ -76,6 +76,17 @@ public static class SharedPopups
     #endregion
 
     /// <summary>The store with its hero chest and the chest-open popup (which shows heads from hero).</summary>
+    /// <summary>The shared popups, held by the scene manager's popHero, popDragon, popStore, popSetting and popGift.</summary>
+    public static void Place(Component owner, Transform canvas)
+    {
+        var hero = Hero(canvas);
+        Build.Set(owner, "popHero", hero.gameObject);
+        Build.Set(owner, "popDragon", Dragon(canvas).gameObject);
+        Build.Set(owner, "popStore", Store(canvas, hero).gameObject);
+        Build.Set(owner, "popSetting", Setting(canvas).gameObject);
+        Build.Set(owner, "popGift", Gift(canvas).gameObject);
+    }
+
     public static PopStore Store(Transform canvas, PopHero hero)
     {
         var store = Pop<PopStore>("PopStore", canvas, out var root);
