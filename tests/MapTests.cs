@@ -16,12 +16,6 @@ public class MapTests : Play
         }
     }
 
-    static void Tutorials(int done)
-    {
-        for (int i = 0; i < done; i++)
-            GamePlayerPrefs.Tutorials[i] = 1;
-    }
-
     /// <summary>The battle is won with curHp of the fence's hp left: the win dialog opens as the battle opens it.</summary>
     static void Win(int hp, int curHp)
     {
@@ -144,7 +138,7 @@ public class MapTests : Play
     [Fact]
     public void P8_Tutorial1TapsTheFirstStage()
     {
-        Tutorials(1);
+        SkipTutorials(1);
         ToMap();
         Click("btnFinger");
         Assert.True(Shown("PopBattleConfirm"));
@@ -155,7 +149,7 @@ public class MapTests : Play
     [Fact]
     public void P9_Tutorial2ConfirmsTheBattle()
     {
-        Tutorials(2);
+        SkipTutorials(2);
         ToMap();
         TouchStage(0);
         Click("btnFinger", 2);
@@ -166,7 +160,7 @@ public class MapTests : Play
     [Fact]
     public void P10_Tutorial10OpensHeroes()
     {
-        Tutorials(10);
+        SkipTutorials(10);
         Stars(3, 3);
         GameData.instance.GetHeroPrefsById("n6").unlock = 1;
         ToMap();
@@ -179,7 +173,7 @@ public class MapTests : Play
     [Fact]
     public void P11_Tutorial15LeadsToStage3()
     {
-        Tutorials(15);
+        SkipTutorials(15);
         ToMap();
         Click("btnHero");
         Click("btnClose");

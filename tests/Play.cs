@@ -76,11 +76,11 @@ public abstract class Play : IDisposable
         Wait(wait);
     }
 
-    /// <summary>Every tutorial done, as for a player past the first battle.</summary>
-    protected static void SkipTutorials()
+    /// <summary>The first done tutorials complete and the rest not; by default every one, as for a player past the first battle.</summary>
+    protected static void SkipTutorials(int done = int.MaxValue)
     {
         for (int i = 0; i < GamePlayerPrefs.Tutorials.Length; i++)
-            GamePlayerPrefs.Tutorials[i] = 1;
+            GamePlayerPrefs.Tutorials[i] = i < done ? 1 : 0;
     }
 
     protected static void ToLevel()

@@ -353,16 +353,10 @@ public class SharedPopupTests : Play
         Assert.False(Shown("PopDragonUpgradeConfirm"));
     }
 
-    static void TutorialsFrom(int index)
-    {
-        for (int i = index; i < GamePlayerPrefs.Tutorials.Length; i++)
-            GamePlayerPrefs.Tutorials[i] = 0;
-    }
-
     [Fact]
     public void S20_Tutorial11TapsNewHero()
     {
-        TutorialsFrom(11);
+        SkipTutorials(11);
         Hero("n6", 1);
         Click("btnHero");
         Assert.True(Shown("UI_Tutorial"));
@@ -374,7 +368,7 @@ public class SharedPopupTests : Play
     [Fact]
     public void S21_Tutorials12And13SelectThenClose()
     {
-        TutorialsFrom(12);
+        SkipTutorials(12);
         var n6 = Hero("n6", 1);
         Click("btnHero");
         Click("btnProp2");
@@ -391,7 +385,7 @@ public class SharedPopupTests : Play
     [Fact]
     public void S22_Tutorial14ClosesHeroList()
     {
-        TutorialsFrom(14);
+        SkipTutorials(14);
         Hero("n5", 1);
         Detail();
         Click("btnClose");
