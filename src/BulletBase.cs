@@ -15,9 +15,7 @@ public class BulletBase : MonoBehaviour
     public void MoveLinearAnchorPos(Vector2 target, Action callback, float speed)
     {
         RectTransform rt = GetComponent<RectTransform>();
-        float dx = target.x - rt.anchoredPosition.x;
-        float dy = target.y - rt.anchoredPosition.y;
-        float time = (float)System.Math.Sqrt(dx * dx + dy * dy) / speed;
+        float time = Vector2.Distance(rt.anchoredPosition, target) / speed;
         rt.DOAnchorPos(target, time).SetEase(Ease.Linear).OnComplete(() =>
         {
             if (callback != null)
