@@ -324,8 +324,7 @@ public static class GameScene
         var trapThorn = TrapButton("trapButton3", uiRoot, ui, -340);
 
         // Popups: scene objects hidden by their CanvasGroup.
-        var pause = Pop<PopPause>("PopPause", c);
-        var pauseRoot = pause.transform.GetChild(1);
+        var pause = SharedPopups.Pop<PopPause>("PopPause", c, out var pauseRoot);
         Set(pause, "btnMusic", At(Btn("btnMusic", pauseRoot), 0, 100));
         Set(pause, "btnSound", At(Btn("btnSound", pauseRoot), 0, 0));
         Set(pause, "btnClose", At(Btn("btnClose", pauseRoot), 250, 300));
@@ -339,20 +338,18 @@ public static class GameScene
         Set(pause, "spriteOn", Art("switch_on"));
         Set(pause, "spriteOff", Art("switch_off"));
 
-        var lose = Pop<PopLose>("PopLose", c);
-        Set(lose, "btnBack", At(Btn("btnBack", lose.transform.GetChild(1)), -150, -200));
-        Set(lose, "btnReplay", At(Btn("btnReplay", lose.transform.GetChild(1)), 0, -200));
-        Set(lose, "btnUp", At(Btn("btnUp", lose.transform.GetChild(1)), 150, -200));
+        var lose = SharedPopups.Pop<PopLose>("PopLose", c, out var loseRoot);
+        Set(lose, "btnBack", At(Btn("btnBack", loseRoot), -150, -200));
+        Set(lose, "btnReplay", At(Btn("btnReplay", loseRoot), 0, -200));
+        Set(lose, "btnUp", At(Btn("btnUp", loseRoot), 150, -200));
 
-        var victory = Pop<PopVictory>("PopVictory", c);
-        var victoryRoot = victory.transform.GetChild(1);
+        var victory = SharedPopups.Pop<PopVictory>("PopVictory", c, out var victoryRoot);
         Set(victory, "skeletonRoot", At(Go("skeletonRoot", victoryRoot).transform, 0, 100));
         Set(victory, "btnCapture", At(Btn("btnCapture", victoryRoot), -120, -200));
         Set(victory, "btnRelease", At(Btn("btnRelease", victoryRoot), 120, -200));
         Set(victory, "txtName", At(Text("txtName", victoryRoot), 0, 250));
 
-        var win = Pop<PopWin>("PopWin", c);
-        var winRoot = win.transform.GetChild(1);
+        var win = SharedPopups.Pop<PopWin>("PopWin", c, out var winRoot);
         Set(win, "btnNext", At(Btn("btnNext", winRoot), 150, -200));
         Set(win, "btnReplay", At(Btn("btnReplay", winRoot), 0, -200));
         Set(win, "btnBack", At(Btn("btnBack", winRoot), -150, -200));
@@ -461,25 +458,6 @@ public static class GameScene
         Text("txtCount", badge.transform);
         badge.gameObject.SetActive(false);
         return button.gameObject;
-    }
-
-    /// <summary>A popup: CanvasGroup (alpha 0), child 0 the dimming panel, child 1 the root that scales in.</summary>
-    static T Pop<T>(string name, Transform canvas) where T : PopBase
-    {
-        var go = Go(name, canvas, typeof(CanvasGroup), typeof(T));
-        var group = go.GetComponent<CanvasGroup>();
-        group.alpha = 0;
-        group.interactable = false;
-        group.blocksRaycasts = false;
-        var panel = Img(name + "Panel", go.transform);
-        panel.color = new Color(0, 0, 0, 0);
-        var root = Go(name + "Root", go.transform);
-        var pop = go.GetComponent<T>();
-        Set(pop, "rootCanvas", canvas);
-        Set(pop, "root", root.transform);
-        Set(pop, "panel", panel);
-        Set(pop, "canvasGroup", group);
-        return pop;
     }
     #endregion
 }
