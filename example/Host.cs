@@ -99,9 +99,9 @@ public static class Host
             case "show": return Show(a.Length > 0 ? string.Join(" ", a) : null);
             case "board": return ShowBoard();
             case "click": return Click(string.Join(" ", a));
-            case "tap": return Press(() => EventSystem.PointerClick(TileAt(I(0), I(1))));
+            case "tap": return Covered() ? "the screen is covered" : Press(() => EventSystem.PointerClick(TileAt(I(0), I(1))));
             case "swap":
-                return Press(() =>
+                return Covered() ? "the screen is covered" : Press(() =>
                 {
                     var from = TileAt(I(0), I(1));
                     EventSystem.PointerDown(from);
@@ -113,8 +113,7 @@ public static class Host
                 {
                     Input.mousePosition = new Vector3(I(0), I(1), 0);
                     Input.SetMouseButton(0, true);
-                    // An open popup covers the screen, so the pointer is then over UI.
-                    EventSystem.current.pointerOverUI = OnScreen().Any(v => v.go.GetComponent<CanvasGroup>() is CanvasGroup g && g.blocksRaycasts);
+                    EventSystem.current.pointerOverUI = Covered();
                 });
             case "release": return Press(() => Input.SetMouseButton(0, false));
             case "wait": Wait(float.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture)); return "";
@@ -123,6 +122,12 @@ public static class Host
             case "quit": Quit = true; return "";
             default: return "unknown command: " + verb;
         }
+    }
+
+    /// <summary>An open popup that blocks raycasts covers the screen: a pointer is then over UI and reaches no tile.</summary>
+    static bool Covered()
+    {
+        return OnScreen().Any(v => v.go.GetComponent<CanvasGroup>() is CanvasGroup g && g.blocksRaycasts);
     }
 
     /// <summary>An input happens, then one frame passes so the game sees it.</summary>

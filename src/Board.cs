@@ -732,18 +732,13 @@ public class Board : MonoBehaviour
             {
                 if (m_Pieces[i, j] == null)
                 {
-                    // A candidate is rerolled while it would make three in a line with the two
-                    // pieces below it (j-1, j-2), then while it would with the two to its left
-                    // (i-1, i-2).
+                    // A candidate is rerolled until it makes three in a line neither with the two
+                    // pieces below it (j-1, j-2) nor with the two to its left (i-1, i-2).
                     Piece randomPiece = GetRandomPiece();
 
                     //Exception matchs when created 
-                    while (j >= 2 && (randomPiece.IsSameMatchValue(m_Pieces[i, j - 1]) && randomPiece.IsSameMatchValue(m_Pieces[i, j - 2])))
-                    {
-                        randomPiece = GetRandomPiece();
-                    }
-
-                    while (i >= 2 && (randomPiece.IsSameMatchValue(m_Pieces[i - 1, j]) && randomPiece.IsSameMatchValue(m_Pieces[i - 2, j])))
+                    while (j >= 2 && (randomPiece.IsSameMatchValue(m_Pieces[i, j - 1]) && randomPiece.IsSameMatchValue(m_Pieces[i, j - 2]))
+                        || i >= 2 && (randomPiece.IsSameMatchValue(m_Pieces[i - 1, j]) && randomPiece.IsSameMatchValue(m_Pieces[i - 2, j])))
                     {
                         randomPiece = GetRandomPiece();
                     }
@@ -1010,11 +1005,10 @@ public class Board : MonoBehaviour
                 GameManager.instance.comboNumber.Value += 1;
 
                 BombType bomb = BombType.None;
-                // The loop keeps the type of the last piece in the list, so the explosion record
-                // takes the bomb type of the final entry.
+                // The record keeps the bomb type found among the matched pieces.
                 foreach (var piece in clickedPieceMatches)
                 {
-                    bomb = GetBombType(piece);
+                    bomb = GetBombType(piece) != BombType.None ? GetBombType(piece) : bomb;
                 }
 
                 // When a colour bomb is involved, the record counts the union of the line match
@@ -1039,7 +1033,7 @@ public class Board : MonoBehaviour
                 BombType bomb = BombType.None;
                 foreach (var piece in targetPieceMatches)
                 {
-                    bomb = GetBombType(piece);
+                    bomb = GetBombType(piece) != BombType.None ? GetBombType(piece) : bomb;
                 }
 
                 if (colorMatches.Count == 0)

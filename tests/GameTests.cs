@@ -136,6 +136,8 @@ public class GameTests : Play
     {
         ToBattle();
         Wait(4);
+        foreach (var m in Gm.enemies)
+            SetHp(m, 100000);
         Bomb bomb = null;
         for (int i = 0; i < 12 && (bomb == null || BombSwap(bomb) == null); i++)
         {
@@ -148,10 +150,14 @@ public class GameTests : Play
         var p = Pieces();
         var area = (from i in Enumerable.Range(x - 1, 3) from j in Enumerable.Range(y - 1, 3)
                     where i >= 0 && j >= 0 && i < 6 && j < 7 select p[i, j]).ToList();
+        // A plain hit reaches the first monster only; the bomb's special attack reaches two.
+        var second = Gm.enemies[1];
+        int hp = Get<int>(second, "hp");
         Run($"swap {bomb.xIndex} {bomb.yIndex} {x} {y}");
         Wait(3);
         Assert.All(area, a => Assert.True(a == null));
         Assert.True(Full());
+        Assert.True(Get<int>(second, "hp") < hp);
     }
 
     [Fact]
@@ -293,14 +299,23 @@ public class GameTests : Play
     public void G13_PauseAndResumeWithMusicToggle()
     {
         ToBattle();
+        Wait(2);
+        var before = All();
+        var swap = MatchingSwap();
         Click("btnPause");
         Assert.True(Shown("PopPause"));
         Assert.Equal(0f, Time.timeScale);
+        // The open popup covers the board: a swap under it reaches no tile, not even after resume.
+        Assert.Contains("covered", Run("swap " + swap));
         Click("btnMusic");
         Assert.True(SoundManager.GetMusicMuted());
         Click("btnResume");
         Assert.False(Shown("PopPause"));
         Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(before, All());
+        Run("swap " + swap);
+        Wait(3);
+        Assert.True(All().Count(p => before.Contains(p)) <= before.Length - 3);
     }
 
     [Fact]

@@ -147,6 +147,18 @@ public class RuleTests : Play
         Assert.True(GameManager.instance.comboNumber.Value >= 2);
     }
 
+    [Fact]
+    public void DealtBoardsHoldNoLine()
+    {
+        BattleReady();
+        for (int seed = 1; seed <= 20; seed++)
+        {
+            Run("seed " + seed);
+            Find<Board>().RefreshBoard();
+            Settled();
+        }
+    }
+
     /// <summary>Steps until the wave count reaches n (at most 40 s); the time it did.</summary>
     static float UntilWave(int n)
     {
