@@ -9,7 +9,8 @@ using static Build;
 
 /// <summary>
 /// The battle scene ("game") as the scene file would hold it, and the prefabs the battle loads through Resources.
-/// Layout in canvas units (canvas 720 x 1280 at the world origin, so world = canvas = anchored units of every root):
+/// Layout in canvas units (canvas 720 x 1280 at the world origin, scaled as a camera canvas to 100 canvas units a world
+/// unit; anchored units of every root are canvas units):
 /// lanes at y 470/360/250/140 (row 0..3), monsters spawn at x 400 and walk left to the fences at x -240, heroes stand
 /// at x -310, the 6 x 7 board (82 a cell) spans x -246..246, y -600..-26, items left (x -305), traps right (x 305).
 /// </summary>
@@ -21,7 +22,7 @@ public static class GameScene
         public DataMaps[] maps = null;
     }
 
-    const float SpawnX = 400, FenceX = -240, BaseX = -310, MinX = 330;
+    const float SpawnX = 400, FenceX = -240, BaseX = -310, MinX = 330, CanvasScale = 0.01f;
     static readonly float[] LaneY = { 470, 360, 250, 140 };
 
     // Prefabs the scene file references (assets outside the scene), made once per Register.
@@ -218,6 +219,7 @@ public static class GameScene
 
         var canvas = Add<Canvas>("Canvas", null);
         var c = canvas.transform;
+        c.localScale = new Vector3(CanvasScale, CanvasScale, CanvasScale);
         var bgRoot = Img("Background", c).transform;
         var gameRoot = Go("GameRoot", c).transform;
         var lands = new Transform[4];

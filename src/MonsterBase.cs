@@ -4,14 +4,12 @@ using Spine.Unity;
 /// <summary>
 /// An enemy walking left along its lane to the fence. GameManager spawns it (at spawnX, under the
 /// lane's land root) and adds it to gm.enemies; the monster removes itself when it dies.
-/// speed and atk_distance are in the units Boss00 and TrapBox set them in, 100 canvas units each.
+/// speed and atk_distance are in world units, as Boss00 and TrapBox set them.
 /// </summary>
 public class MonsterBase : MonoBehaviour
 {
-    // Canvas units in one unit of speed and atk_distance.
-    private const float UnitScale = 100f;
-    // Knock-back of Push, in canvas units.
-    private const float PushDistance = 10f;
+    // Knock-back of Push, in world units.
+    private const float PushDistance = 0.1f;
     private const float TrapTime = 3f;
     private const int ThornDamage = 20;
 
@@ -108,11 +106,11 @@ public class MonsterBase : MonoBehaviour
         mushroomTime -= Time.deltaTime;
 
         float x = transform.position.x;
-        if (targetFence == null || x - targetFence.transform.position.x > atk_distance * UnitScale)
+        if (targetFence == null || x - targetFence.transform.position.x > atk_distance)
         {
             if (clampTime <= 0f)
             {
-                float step = speed * UnitScale * Time.deltaTime * (mushroomTime > 0f ? 0.5f : 1f);
+                float step = speed * Time.deltaTime * (mushroomTime > 0f ? 0.5f : 1f);
                 transform.position = transform.position - new Vector3(step, 0f, 0f);
             }
         }

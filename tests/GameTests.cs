@@ -171,7 +171,7 @@ public class GameTests : Play
         Assert.True(shields > 0);
         Assert.Contains("\"" + shields + "\"", Show("txtShield"));
         var m = Gm.enemies.Last();
-        m.transform.position = new Vector3(-230, m.transform.position.y, 0);
+        m.transform.position = new Vector3(-2.3f, m.transform.position.y, 0);
         Assert.True(WaitFor(() => Gm.shieldNumber.Value < shields, 5));
         Assert.Equal(Gm.hp, Gm.curHp);
     }
@@ -257,6 +257,11 @@ public class GameTests : Play
         Battle(2);
         Assert.True(Shown("trapButton1"));
         Wait(4);
+        // The trap box drifts from the spawn edge into its lane and bobs as it goes.
+        var box = Find<TrapBox>().transform;
+        float y = box.position.y;
+        Assert.True(WaitFor(() => box.position.x < Gm.MinX && box.position.x > Gm.MaxX, 10));
+        Assert.NotEqual(y, box.position.y);
         Fight(() => Find<TrapBox>() == null);
         Wait(2);
         var counts = new[] { Gm.trapClamp, Gm.trapMushroom, Gm.trapThorn };
@@ -455,7 +460,7 @@ public class GameTests : Play
         Assert.True(WaitFor(() => Find<Boss00>() != null, 25));
         Assert.True(Shown("Pop-Warning"));
         var boss = Find<Boss00>();
-        boss.transform.position = new Vector3(80, boss.transform.position.y, 0);
+        boss.transform.position = new Vector3(0.8f, boss.transform.position.y, 0);
         Assert.True(WaitFor(() => Gm.curHp <= Gm.hp - 60, 16));
     }
 }

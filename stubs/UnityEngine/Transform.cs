@@ -95,7 +95,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>anchoredPosition is the local position's x and y (one world unit = one canvas unit).</summary>
+    /// <summary>anchoredPosition is the local position's x and y.</summary>
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition
