@@ -118,7 +118,7 @@ public static class Prefabs
             Build.Set(button, "mapLocked", locked);
             Build.Set(button, "mapNormal", normal);
             Build.Set(button, "mapPassed", passed);
-            Label("txtNumber", normal.transform).text = "" + (index + 1);
+            Label("txtNumber", normal.transform).text = "" + (i + 1);
             Build.Set(button, "txtMapNumber1", Label("txtMapNumber1", locked.transform));
             Build.Set(button, "txtMapNumber2", Label("txtMapNumber2", passed.transform));
             for (int s = 1; s <= 3; s++)

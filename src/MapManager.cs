@@ -141,6 +141,7 @@ public class MapManager : MonoBehaviour
         if (GameData.instance.IsFlagUpButton && popHero != null)
         {
             popHero.GetComponent<PopHero>().OpenDialog();
+            GameData.instance.IsFlagUpButton = false;
         }
 
         if(GameData.instance.currentLand == 0 && lastIndexMapPassed == -1)
@@ -280,23 +281,33 @@ public class MapManager : MonoBehaviour
 
 		btnAddCoin.onClick.AsObservable().Subscribe(_ =>
 		{
-			if(popStore != null)
-			{
-				SoundManager.PlaySound("effect_button2");
-				popStore.GetComponent<PopStore>().indexTab = 1;
-				popStore.GetComponent<PopStore>().OpenDialog();
-			}	
+			OnClickAddCoin();
 		});
 
 		btnAddDiamond.onClick.AsObservable().Subscribe(_ =>
 		{
-			if(popStore != null)
-			{
-				SoundManager.PlaySound("effect_button2");
-				popStore.GetComponent<PopStore>().indexTab = 2;
-				popStore.GetComponent<PopStore>().OpenDialog();
-			}	
+			OnClickAddDiamond();
 		});
+	}
+
+	public void OnClickAddCoin()
+	{
+		if(popStore != null)
+		{
+			SoundManager.PlaySound("effect_button2");
+			popStore.GetComponent<PopStore>().indexTab = 1;
+			popStore.GetComponent<PopStore>().OpenDialog();
+		}	
+	}
+
+	public void OnClickAddDiamond()
+	{
+		if(popStore != null)
+		{
+			SoundManager.PlaySound("effect_button2");
+			popStore.GetComponent<PopStore>().indexTab = 2;
+			popStore.GetComponent<PopStore>().OpenDialog();
+		}	
 	}
 
 	void UIUpdateCoin(int coin)

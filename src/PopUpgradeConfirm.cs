@@ -51,6 +51,8 @@ public class PopUpgradeConfirm : MonoBehaviour {
 						SoundManager.PlaySound("effect_upgrade");
 						heroPrefs.level += 1;
 						popHeroDetail.UpgradeOptions();
+					} else if (MapManager.instance != null) {
+						MapManager.instance.OnClickAddDiamond();
 					} else {
 						LevelSceneManager.Instance.OnClickAddDiamond();
 					}
@@ -60,6 +62,8 @@ public class PopUpgradeConfirm : MonoBehaviour {
 						SoundManager.PlaySound("effect_upgrade");
 						heroPrefs.level += 1;
 						popHeroDetail.UpgradeOptions();
+					} else if (MapManager.instance != null) {
+						MapManager.instance.OnClickAddCoin();
 					} else {
 						LevelSceneManager.Instance.OnClickAddCoin();
 					}

@@ -67,6 +67,8 @@ public class PopWin : PopBase
         star1.SetActive(true);
         star2.SetActive(star >= 2);
         star3.SetActive(star >= 3);
+        // The last stage of all has no next stage.
+        btnNext.gameObject.SetActive(index + 1 < maps.Length);
     }
 
     /// <summary>
@@ -87,9 +89,13 @@ public class PopWin : PopBase
         }, 0);
     }
 
+    /// <summary>
+    /// The map shown is the next stage's land, so it holds the stage its confirm opens.
+    /// </summary>
     private void Next()
     {
         SoundManager.PlaySoundUI("effect_button1");
+        GameData.instance.currentLand = (GameData.instance.currentLevel + 1) / 25;
         GameData.instance.IsFlagNextButton = true;
         GameUtils.ShowLoading("map");
     }

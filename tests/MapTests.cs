@@ -43,7 +43,7 @@ public class MapTests : Play
         var two = Run("show stage27");
         Assert.Contains("star2", two);
         Assert.DoesNotContain("star3", two);
-        Assert.Contains("mapNormal", Run("show stage28"));
+        Assert.Matches("mapNormal(.|\n)*\"3\"", Run("show stage28")); // numbered within the land
         var locked = Run("show stage29");
         Assert.Contains("mapLocked", locked);
         Assert.DoesNotContain("touch", locked);
@@ -133,6 +133,11 @@ public class MapTests : Play
         Click("btnUp", 2);
         Assert.Equal("map", Scene);
         Assert.True(Shown("PopHero"));
+        // Once: the map entered again does not open the hero list.
+        Click("btnClose");
+        Click("btnBack", 2);
+        Click("btnMap1", 2);
+        Assert.False(Shown("PopHero"));
     }
 
     [Fact]
@@ -216,6 +221,11 @@ public class MapTests : Play
         TouchStage(24);
         Click("btnFight");
         Win(300, 300);
+        // Next shows the next land's map with the confirm for its first stage.
+        Click("btnNext", 2);
+        Assert.True(Shown("map2(Clone)"));
+        Assert.Contains("\"1\"", Run("show txtLevel"));
+        Assert.Equal(25, GameData.instance.currentLevel);
         Restart();
         _ = GameData.instance;
         MapPrefs[] won = hard ? GamePlayerPrefs.HardMapPrefs : GamePlayerPrefs.MapPrefs, other = hard ? GamePlayerPrefs.MapPrefs : GamePlayerPrefs.HardMapPrefs;
@@ -225,5 +235,18 @@ public class MapTests : Play
         Assert.Equal(1, GamePlayerPrefs.Lands[1]);
         Assert.Equal(1, GamePlayerPrefs.DragonPrefs[0].unlock);
         Assert.Equal(1, GamePlayerPrefs.DragonPrefs[0].level);
+    }
+
+    [Fact]
+    public void Win_LastStageOffersNoNext()
+    {
+        SkipTutorials();
+        GamePlayerPrefs.Lands[4] = 1;
+        GamePlayerPrefs.MapPrefs[124].unlock = 1;
+        ToMap(5);
+        TouchStage(124);
+        Click("btnFight");
+        Win(300, 300);
+        Assert.False(Shown("btnNext"));
     }
 }

@@ -199,7 +199,7 @@ public class SharedPopupTests : Play
     public void S11_BrowseHeroTabsAndGrid()
     {
         Hero("n5", 1, 1);
-        Hero("n6", 2);
+        Hero("n23", 2);
         Hero("n15", 1);
         Click("btnHero");
         Assert.Contains("n5(Clone)", Run("show base1"));
@@ -208,7 +208,7 @@ public class SharedPopupTests : Play
         Click("btnProp2");
         Assert.False(Shown("view1"));
         Assert.Contains("\"Lv2\"", Run("show content2"));
-        Assert.Contains("[n6]", Run("show content2"));
+        Assert.Contains("[n23]", Run("show content2"));
         Click("btnAll");
         var grid = Run("show grid");
         Assert.Equal(3, Regex.Matches(grid, "HeadItem").Count);
@@ -360,6 +360,7 @@ public class SharedPopupTests : Play
         Hero("n6", 1);
         Click("btnHero");
         Assert.True(Shown("UI_Tutorial"));
+        Assert.Contains("[n6]", Run("show PopHero")); // its head is on the open tab
         Click("btnFinger");
         Assert.Equal("Hero N6", Text("nameText"));
         Assert.Equal(1, GamePlayerPrefs.Tutorials[11]);
@@ -371,11 +372,10 @@ public class SharedPopupTests : Play
         SkipTutorials(12);
         var n6 = Hero("n6", 1);
         Click("btnHero");
-        Click("btnProp2");
         Click("HeadHorizontal");
         Click("btnFinger");
         Assert.Equal(1, n6.selected);
-        Assert.Contains("n6(Clone)", Run("show base2"));
+        Assert.Contains("n6(Clone)", Run("show base1"));
         Assert.True(Shown("PopHeroDetail"));
         Click("btnFinger");
         Assert.False(Shown("PopHeroDetail"));
@@ -396,16 +396,19 @@ public class SharedPopupTests : Play
     }
 
     /// <summary>The step to every fifth level costs diamonds, the others coins, both CoinsUpgradeHero[level];
-    /// when short, nothing is paid and the store opens on the diamond or coin tab.</summary>
+    /// when short, nothing is paid and the store opens on the diamond or coin tab, in the land select or the map.</summary>
     [Theory]
-    [InlineData(4, 1000, 10, 5, 1000, 0, null)]
-    [InlineData(4, 1000, 9, 4, 1000, 9, "tab3")]
-    [InlineData(3, 299, 1000, 3, 299, 1000, "tab2")]
-    public void UpgradePriceByLevelRule(int level, int coin, int diamond, int newLevel, int newCoin, int newDiamond, string tab)
+    [InlineData(4, 1000, 10, 5, 1000, 0, null, false)]
+    [InlineData(4, 1000, 9, 4, 1000, 9, "tab3", false)]
+    [InlineData(3, 299, 1000, 3, 299, 1000, "tab2", false)]
+    [InlineData(3, 299, 1000, 3, 299, 1000, "tab2", true)]
+    public void UpgradePriceByLevelRule(int level, int coin, int diamond, int newLevel, int newCoin, int newDiamond, string tab, bool map)
     {
         var n5 = Hero("n5", level);
         Coin.Value = coin;
         Diamond.Value = diamond;
+        if (map)
+            Click("btnMap1");
         Detail();
         Click("btnUp");
         Click("btnConfirm");
