@@ -18,7 +18,7 @@ public static class Host
 {
     public const float Frame = 1f / 30f;
 
-    /// <summary>Set by the quit command.</summary>
+    /// <summary>Set by the quit command, which closes the app as a device does.</summary>
     public static bool Quit;
 
     public static void Boot(string persistentDataPath, int seed)
@@ -119,7 +119,7 @@ public static class Host
             case "wait": Wait(float.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture)); return "";
             case "seed": UnityEngine.Random.InitState(I(0)); return "";
             case "scene": return SceneManager.GetActiveScene().name;
-            case "quit": Quit = true; return "";
+            case "quit": Quit = true; Engine.Quit(); return "";
             default: return "unknown command: " + verb;
         }
     }

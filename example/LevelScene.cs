@@ -45,9 +45,10 @@ public static class LevelScene
 
             SharedPopups.Place(level, canvas);
 
-            // The login gift and the three one-time packs: their buttons open their popups.
-            var login = SharedPopups.Pack<PopGiftLogin>("PopGiftLogin", canvas);
-            Build.Set(level, "btnGiftLogin", Build.Btn("btnGiftLogin", canvas, login, "OpenDialog"));
+            // The login gift and the three one-time packs: their buttons open their popups; the login gift's also hides itself.
+            var login = Build.Btn("btnGiftLogin", canvas, SharedPopups.Pack<PopGiftLogin>("PopGiftLogin", canvas), "OpenDialog");
+            login.onClick.AddPersistentListener(login.gameObject, "SetActive", false);
+            Build.Set(level, "btnGiftLogin", login);
             Build.Set(level, "btnGiftPackage", new[]
             {
                 Build.Btn("btnGiftNew", canvas, SharedPopups.Pack<PopGiftNew>("PopGiftNew", canvas), "OpenDialog"),

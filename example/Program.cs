@@ -16,6 +16,9 @@ public static class Program
         string line;
         while (!Host.Quit && (line = Console.ReadLine()) != null)
             Console.Write(Host.Run(line));
+        // The end of input closes the app as quit does.
+        if (!Host.Quit)
+            Console.Write(Host.Run("quit"));
         Stubs.TimeService.Stop();
     }
 }

@@ -29,8 +29,15 @@ public class AdsController : MonoBehaviour
 		PlayGamesPlatform.Activate();
 	}
 
+	/// <summary>
+	/// The app going away keeps the progress made since the last scene change.
+	/// </summary>
 	private void OnApplicationPause(bool pause)
 	{
+		if (pause)
+		{
+			SaveManager.Instance.Save();
+		}
 	}
 
 	private void Start()

@@ -9,10 +9,9 @@ public class PopGiftHero : PopBase
     }
     public void onClickPurchase()
     {
-        // Hides the object directly instead of going through CloseDialog.
         InappController.Buy("com.mirorex.gem.blitz.match3.rpg.heropack");
         SoundManager.PlaySoundUI("effect_button1");
-        gameObject.SetActive(false);
+        CloseDialog();
     }
 
 }

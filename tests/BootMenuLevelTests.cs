@@ -152,13 +152,16 @@ public class BootMenuLevelTests : Play
         Click("btnGiftLogin");
         Click("btnPurchase");
         Assert.False(Shown("PopGiftLogin"));
+        Assert.False(Shown("btnGiftLogin"));
         Assert.Equal(100, GamePlayerPrefs.coin.Value);
         Assert.Equal(2, GamePlayerPrefs.bombItem.Value);
         Assert.Equal(DateTime.Now.DayOfYear, GamePlayerPrefs.daySave);
-        Click("btnMap1");
+        // Closing the app keeps the gift, with no scene change before.
+        Run("quit");
         Restart();
         ToLevel();
         Assert.False(GiftLoginShown());
+        Assert.Equal((100, 2), (GamePlayerPrefs.coin.Value, GamePlayerPrefs.bombItem.Value));
     }
 
     [Fact]
@@ -180,6 +183,12 @@ public class BootMenuLevelTests : Play
     {
         SkipTutorials();
         ToLevel();
+        // A declined hero pack leaves its popup to open again.
+        Click("btnGiftHero");
+        Click("btnPurchase");
+        Click("btnGiftHero");
+        Assert.True(Shown("PopGiftHero"));
+        Click("btnClose");
         Click("btnGiftNew");
         TestStore.PayNext = true;
         Click("btnPurchase");

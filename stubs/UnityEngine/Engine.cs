@@ -96,6 +96,20 @@ namespace UnityEngine
             SceneManagement.SceneManager.ActivatePending();
         }
 
+        /// <summary>The app goes away: OnApplicationPause(true) and OnApplicationQuit on live scripts, then PlayerPrefs are written.</summary>
+        public static void Quit()
+        {
+            foreach (var mb in Scripts())
+                if (mb.onEnabled && !mb.destroyed)
+                {
+                    var pause = Lifecycle.Find(mb.GetType(), "OnApplicationPause", 1);
+                    if (pause != null)
+                        Lifecycle.Call(mb, pause, true);
+                    Lifecycle.Send(mb, "OnApplicationQuit");
+                }
+            PlayerPrefs.Save();
+        }
+
         /// <summary>Ends everything at once: objects (also DontDestroyOnLoad ones), coroutines, invokes, tweens,
         /// Spine tracks, input, time, scene and prefab registries, PlayerPrefs cache.</summary>
         public static void Reset()
