@@ -836,6 +836,7 @@ public class Board : MonoBehaviour
             {
                 // The power-up is disarmed before use, so one activation clears one area.
                 m_IsBombed.Value = false;
+                m_InputEnable.Value = false;
                 Piece piece = m_Pieces[tile.xIndex, tile.yIndex];
                 ClearPieceByBomb(piece);
                 //Cachebomb
@@ -1319,7 +1320,7 @@ public class Board : MonoBehaviour
     {
         // Calling this is not read-only. For each matched piece it breaks neighbouring breakable
         // gems, and it may create a special bomb and queue it in m_BombPices. FindAllMatches runs
-        // it on every cell.
+        // it on every cell not already in a found line, so one line makes one bomb.
         List<Piece> verticalMatches = FindVerticalMatches(x, y);
         List<Piece> horizontalMatches = FindHorizontalMatches(x, y);
         bool isBomb = false;
@@ -1495,6 +1496,10 @@ public class Board : MonoBehaviour
         {
             for (int j = 0; j < Colums; j++)
             {
+                if (matches.Contains(m_Pieces[i, j]))
+                {
+                    continue;
+                }
                 List<Piece> newMatches = FindMatchesAt(i, j);
                 matches = matches.ToList().Union(newMatches).ToList();
             }

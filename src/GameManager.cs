@@ -819,9 +819,9 @@ public class GameManager : MonoBehaviour
     public void MonsterRandom(Vector2 position)
     {
         List<MonsterData> listMonsters = new List<MonsterData>();
-        for (int i = 0; i < dataMaps[GameData.instance.currentLevel].waves.Length; i++)
+        for (int i = 0; i < dataMap.waves.Length; i++)
         {
-            MonsterData[] mDatas = dataMaps[GameData.instance.currentLevel].waves[i].monsters;
+            MonsterData[] mDatas = dataMap.waves[i].monsters;
             for (int k = 0; k < mDatas.Length; k++)
             {
                 // The candidates exclude these listed ids. At least one other monster must exist
@@ -841,6 +841,7 @@ public class GameManager : MonoBehaviour
         SetMonsterParent(monsterPrefab.transform, mData.row);
         monsterPrefab.GetComponent<RectTransform>().anchoredPosition = canvas.WorldToCanvas(position);
         var monsterBase = monsterPrefab.GetComponent<MonsterBase>();
+        monsterBase.SetRow(mData.row);
         enemies.Add(monsterBase);
     }
 

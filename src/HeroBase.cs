@@ -96,6 +96,7 @@ public class HeroBase : MonoBehaviour
     {
         if (heroObject != null)
         {
+            RemoveListenerAnimation();
             this.heroObject = heroObject;
             animator = heroObject.animator;
             atkPoint = (Vector2)heroObject.atkPoint.position;

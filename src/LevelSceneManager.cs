@@ -80,13 +80,14 @@ public class LevelSceneManager : MonoBehaviour
         while (!www.isDone)
             yield return new WaitForSeconds(0.1f);
 
-        // The body runs when there is no error or when any text came back, so an error page with a
-        // body still gets parsed.
-        if (string.IsNullOrEmpty(www.error) || !string.IsNullOrEmpty(www.text))
+        // The body runs only when there is no error and some text came back, so an error page is
+        // never parsed.
+        if (string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text))
         {
-            // TryParse writes DateTime.MinValue (day of year 1) on failure, so a reply that cannot
-            // be parsed compares as day 1 rather than the device's local date.
-            DateTime.TryParse(www.text, out date1);
+            // A reply that cannot be parsed keeps the device's local date.
+            DateTime parsed;
+            if (DateTime.TryParse(www.text, out parsed))
+                date1 = parsed;
             var date1Year = date1.DayOfYear;
             if (date1Year != GamePlayerPrefs.daySave)
             {
@@ -97,6 +98,7 @@ public class LevelSceneManager : MonoBehaviour
             }
             else btnGiftLogin.gameObject.SetActive(false);
         }
+        www.Dispose();
     }
 
     public static int daySaveYear = 0;
@@ -138,8 +140,8 @@ public class LevelSceneManager : MonoBehaviour
     }
 	// Use this for initialization
 	void Start () {
-        GamePlayerPrefs.coin.Subscribe(UIUpdateCoin);
-        GamePlayerPrefs.diamond.Subscribe(UIUpdateDiamond);
+        GamePlayerPrefs.coin.Subscribe(UIUpdateCoin).AddTo(this);
+        GamePlayerPrefs.diamond.Subscribe(UIUpdateDiamond).AddTo(this);
 
 		// m_LastUnlock is the island that bobs in Update; a value of -1 here would throw on the
 		// next line.

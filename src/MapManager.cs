@@ -78,8 +78,8 @@ public class MapManager : MonoBehaviour
             btnGift.gameObject.SetActive(false);
             Heyzap.HZIncentivizedAd.Fetch();
         }
-		GamePlayerPrefs.coin.Subscribe(UIUpdateCoin);
-		GamePlayerPrefs.diamond.Subscribe(UIUpdateDiamond);
+		GamePlayerPrefs.coin.Subscribe(UIUpdateCoin).AddTo(this);
+		GamePlayerPrefs.diamond.Subscribe(UIUpdateDiamond).AddTo(this);
         Listener();
 		// lastIndexMapPassed is -1 when stage 0 lacks three stars; the first-stage tutorial
 		// further down depends on this.

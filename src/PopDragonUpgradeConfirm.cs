@@ -31,9 +31,15 @@ public class PopDragonUpgradeConfirm : PopConfirmBase
 
     public override void OnClickConfirm()
     {
-        // Raises the level, then redraws the detail board so its labels and cost follow it.
-        dragonPrefs.level++;
+        // With enough coins, pays the shown cost and raises the level, then redraws the detail
+        // board so its labels and cost follow it.
+        int cost = GameData.instance.GetDataDragonById(dragonPrefs.id).cost[dragonPrefs.level];
+        if (GamePlayerPrefs.coin.Value >= cost)
+        {
+            GamePlayerPrefs.coin.Value -= cost;
+            dragonPrefs.level++;
 
-        popDragonDetail.UpgradeOptions();
+            popDragonDetail.UpgradeOptions();
+        }
     }
 }

@@ -151,12 +151,12 @@ public class UIManager : MonoBehaviour
         gm.trapMushroom.Subscribe(UIUpdateTrapMushroom);
         gm.trapThorn.Subscribe(UIUpdateTrapThorn);
 
-        GamePlayerPrefs.coin.Subscribe(UIUpdateCoin);
-        GamePlayerPrefs.diamond.Subscribe(UIUpdateDiamond);
-        GamePlayerPrefs.searchItem.Subscribe(UIUpdateSearchItem);
-        GamePlayerPrefs.bombItem.Subscribe(UIUpdateBombItem);
-        GamePlayerPrefs.refreshItem.Subscribe(UIUpdateRefreshItem);
-        GamePlayerPrefs.energyItem.Subscribe(UIUpdateEnergyItem);
+        GamePlayerPrefs.coin.Subscribe(UIUpdateCoin).AddTo(this);
+        GamePlayerPrefs.diamond.Subscribe(UIUpdateDiamond).AddTo(this);
+        GamePlayerPrefs.searchItem.Subscribe(UIUpdateSearchItem).AddTo(this);
+        GamePlayerPrefs.bombItem.Subscribe(UIUpdateBombItem).AddTo(this);
+        GamePlayerPrefs.refreshItem.Subscribe(UIUpdateRefreshItem).AddTo(this);
+        GamePlayerPrefs.energyItem.Subscribe(UIUpdateEnergyItem).AddTo(this);
 
         UIUpdateDragonButton();
         UIEgg();
@@ -433,7 +433,8 @@ public class UIManager : MonoBehaviour
                 tweenCombo = null;
             });
 
-            // Every positive combo schedules a hide 0.5 s later. Zero hides the label at once.
+            // Every positive combo moves the hide to 0.5 s later. Zero hides the label at once.
+            CancelInvoke("DisableUICombo");
             Invoke("DisableUICombo", 0.5f);
         }
         else

@@ -108,6 +108,9 @@ public class UIMapButton : MonoBehaviour {
                 mapNormal.SetActive (false);
                 mapPassed.SetActive (true);
 
+                if (mapPrefs.boss == 0) {
+                    mapPassed.GetComponent<SpriteRenderer> ().sprite = spriteNormalPassed;
+                }
                 if (mapPrefs.boss == 0 && txtMapNumber2 != null) {
                     txtMapNumber2.text = "" + mapPrefs.id;
                 }
@@ -160,6 +163,9 @@ public class UIMapButton : MonoBehaviour {
                     mapPassed.SetActive (false);
                 } else {
 
+                    if (mapPrefs.boss == 0) {
+                        mapPassed.GetComponent<SpriteRenderer> ().sprite = spriteHardPassed;
+                    }
                     if (mapPrefs.boss == 0 && txtMapNumber2 != null) {
                         txtMapNumber2.text = "" + mapPrefs.id;
                     }

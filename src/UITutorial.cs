@@ -48,6 +48,9 @@ public class UITutorial : MonoBehaviour {
         _action = action;
         _complete = complete;
         finger.anchoredPosition = canvas.WorldToCanvas (position);
+        // An earlier bob is stopped back at its start, so tweens never stack.
+        fingerImage.transform.DORewind ();
+        fingerImage.transform.DOKill ();
 
         // Type 0 shows the animated finger. Type 1 bobs it down 82 units and type 2 slides it
         // right 82 units.

@@ -1,6 +1,11 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
 using Facebook.Unity;
 using GooglePlayGames;
 using UnityEngine;
@@ -26,6 +31,29 @@ public class BootMenuLevelTests : Play
             System.Threading.Thread.Sleep(50);
         Wait(0.2f);
         return Shown("btnGiftLogin");
+    }
+
+    /// <summary>Runs the land select's time check again against a server that answers once with this status and body.</summary>
+    static void TimeReply(int status, string body)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        using var server = new HttpListener();
+        server.Prefixes.Add(url);
+        server.Start();
+        var reply = server.GetContextAsync().ContinueWith(t =>
+        {
+            var bytes = Encoding.UTF8.GetBytes(body);
+            t.Result.Response.StatusCode = status;
+            t.Result.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            t.Result.Response.Close();
+        });
+        var level = LevelSceneManager.Instance;
+        typeof(LevelSceneManager).GetField("OnlineTimeUrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(level, url);
+        level.StartCoroutine((IEnumerator)typeof(LevelSceneManager).GetMethod("SetRefreshNewDay", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(level, null));
+        Assert.True(reply.Wait(5000));
     }
 
     [Fact]
@@ -162,6 +190,12 @@ public class BootMenuLevelTests : Play
         ToLevel();
         Assert.False(GiftLoginShown());
         Assert.Equal((100, 2), (GamePlayerPrefs.coin.Value, GamePlayerPrefs.bombItem.Value));
+        // An error reply is not read, even one whose body is a date, and a reply that is no date leaves today's
+        // local date: still no gift.
+        TimeReply(503, "2001-01-01");
+        Assert.False(GiftLoginShown());
+        TimeReply(200, "not a date");
+        Assert.False(GiftLoginShown());
     }
 
     [Fact]

@@ -95,6 +95,12 @@ public class GameTests : Play
         Wait(4);
         Assert.Equal(4, Gm.enemies.Count);
         Assert.Contains("\"1/2\"", Show("txtWave"));
+        // The same hero given its slot again still fires one bullet an attack.
+        var slot = Get<HeroBase[]>(Gm, "heroes")[0];
+        slot.SetSlot(Find<HeroObject>());
+        slot.Attack(new ExplodeObject { number = 1 });
+        Assert.True(WaitFor(() => Find<BulletBase>() != null, 3));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<BulletBase>());
     }
 
     [Fact]
@@ -228,7 +234,16 @@ public class GameTests : Play
         Assert.Equal(Color.red, GameObject.Find("btnBomb").GetComponent<Image>().color);
         var p = Pieces();
         var area = new[] { p[1, 1], p[2, 2], p[3, 3], p[1, 3], p[3, 1] };
+        var (a, b) = (p[5, 5], p[5, 6]);
         Run("tap 2 2");
+        // A swap during the blast's one second is not taken.
+        Run("swap 5 5 5 6");
+        for (int i = 0; i < 10; i++)
+        {
+            Wait(0.05f);
+            Assert.Same(a, Pieces()[5, 5]);
+            Assert.Equal(Find<Board>().GetPositionPieceAt(5, 5), a.GetComponent<RectTransform>().anchoredPosition);
+        }
         Wait(3);
         Assert.All(area, a => Assert.True(a == null));
         Assert.True(Full());
@@ -301,6 +316,21 @@ public class GameTests : Play
     }
 
     [Fact]
+    public void RandomMonsterComesFromThePlayedMapUnderItsRowsLand()
+    {
+        Battle(0, hard: true);
+        // Hard stage 20 holds monsters 2 and n20; its easy stage holds 1, which a hard battle never loads.
+        GameData.instance.currentLevel = 19;
+        GameUtils.ShowLoading("game");
+        Assert.True(WaitFor(() => Gm != null && Gm.DataMap.id == 20, 5));
+        for (int i = 0; i < 8; i++)
+            Gm.MonsterRandom(Vector2.zero);
+        Assert.Equal(8, Gm.enemies.Count);
+        foreach (var m in Gm.enemies)
+            Assert.Same(Get<Transform>(Gm, "rootLand" + (4 - Get<int>(m, "row"))), m.transform.parent);
+    }
+
+    [Fact]
     public void G13_PauseAndResumeWithMusicToggle()
     {
         ToBattle();
@@ -342,10 +372,14 @@ public class GameTests : Play
     public void G15_QuitFromPauseGoesToMap()
     {
         ToBattle();
+        var coin = Get<TMPro.TextMeshProUGUI>(UIManager.instance, "txtCoin");
         Click("btnPause");
         Click("btnBack", 2);
         Assert.Equal("map", Scene);
         Assert.Equal(1f, Time.timeScale);
+        // The battle's labels no longer follow the balance.
+        GamePlayerPrefs.coin.Value = 777;
+        Assert.NotEqual("777", coin.text);
     }
 
     [Fact]
@@ -389,6 +423,16 @@ public class GameTests : Play
         Assert.Equal(3, Show("Tiles").Split("Hint (").Length - 1);
         var p = Pieces();
         var line = new[] { p[0, 6], p[1, 5], p[2, 5] };
+        // Set again mid-bob, the finger bobs once more from its start, never past it.
+        var tutorial = Find<UITutorial>();
+        var image = Get<GameObject>(tutorial, "fingerImage").transform;
+        Wait(0.4f);
+        tutorial.SetTutorial(Get<BaseTutorial>(tutorial, "_baseTutorial"), Get<Action>(tutorial, "_action"), Vector3.zero, Get<Action>(tutorial, "_complete"), 1);
+        for (int i = 0; i < 10; i++)
+        {
+            Wait(0.1f);
+            Assert.InRange(image.localPosition.y, -82.01f, 0.01f);
+        }
         Click("btnFinger", 0.5f);
         Assert.Equal(1, GamePlayerPrefs.Tutorials[3]);
         Assert.All(line, q => Assert.True(q == null));

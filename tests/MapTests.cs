@@ -106,9 +106,17 @@ public class MapTests : Play
     public void P5_BackGoesToLandSelect()
     {
         SkipTutorials();
-        ToMap();
+        ToLevel();
+        var levelCoin = Get<TMPro.TextMeshProUGUI>(LevelSceneManager.Instance, "txtCoin");
+        Click("btnMap1");
+        var mapCoin = Get<TMPro.TextMeshProUGUI>(MapManager.instance, "txtCoin");
         Click("btnBack", 2);
         Assert.Equal("level", Scene);
+        // Only the land select now on screen follows the balance.
+        GamePlayerPrefs.coin.Value = 777;
+        Assert.Equal("777", Get<TMPro.TextMeshProUGUI>(LevelSceneManager.Instance, "txtCoin").text);
+        Assert.NotEqual("777", levelCoin.text);
+        Assert.NotEqual("777", mapCoin.text);
     }
 
     [Fact]

@@ -148,6 +148,19 @@ public class RuleTests : Play
     }
 
     [Fact]
+    public void WholeBoardRescanMakesOneBombALine()
+    {
+        GamePlayerPrefs.bombItem.Value = 1;
+        BattleReady();
+        // A column of four that no move made: only the rescan after the bomb item's blast, far from it, finds it.
+        Lay(With((0, 0), (0, 1), (0, 2), (0, 3)));
+        Click("btnBomb", 0.2f);
+        Run("tap 4 5");
+        Settled();
+        Assert.Single(Object.FindObjectsOfType<Bomb>(), b => b.xIndex == 0);
+    }
+
+    [Fact]
     public void DealtBoardsHoldNoLine()
     {
         BattleReady();

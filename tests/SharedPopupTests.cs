@@ -343,10 +343,16 @@ public class SharedPopupTests : Play
     {
         var dragon = UnlockDragon0();
         Click("btnDragon0");
+        // One coin short: nothing is paid and the level stays.
+        Coin.Value = 999;
         Click("btnUp");
         Assert.Equal("1000", Text("txtMessage"));
         Click("btnConfirm");
-        Assert.Equal(2, dragon.level);
+        Assert.Equal((1, 999), (dragon.level, Coin.Value));
+        Coin.Value = 1200;
+        Click("btnUp");
+        Click("btnConfirm");
+        Assert.Equal((2, 200), (dragon.level, Coin.Value));
         Assert.Equal("Lv.2", Text("levelText0"));
         Assert.Equal("Dmg: 25", Text("text2"));
         Assert.Equal("1500", Text("textCost"));

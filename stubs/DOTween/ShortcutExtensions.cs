@@ -1,4 +1,4 @@
-// Stand-in for DOTween's shortcuts on Transform and on the UI (DOTweenModuleUI): the DO* methods src uses.
+// Stand-in for DOTween's shortcuts on Transform and on the UI (DOTweenModuleUI): the DO* methods src uses, DOKill and DORewind.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -73,6 +73,22 @@ namespace DG.Tweening
         {
             return new ValueTweener<Vector2>(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration,
                 (a, b, t) => a + (b - a) * t);
+        }
+
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            var all = DOTween.Of(target);
+            foreach (var t in all)
+                t.Kill(complete);
+            return all.Count;
+        }
+
+        public static int DORewind(this Component target, bool includeDelay = true)
+        {
+            var all = DOTween.Of(target);
+            foreach (var t in all)
+                t.Rewind();
+            return all.Count;
         }
 
         private static float Lerp(float a, float b, float t) { return a + (b - a) * t; }

@@ -76,6 +76,14 @@ namespace DG.Tweening
             onComplete?.Invoke();
         }
 
+        /// <summary>Back to the start value (every ease starts at 0) and the first cycle.</summary>
+        internal void Rewind()
+        {
+            if (started)
+                Apply(0);
+            elapsed = 0;
+        }
+
         private float Evaluate(float t)
         {
             const float s = 1.70158f;
@@ -160,6 +168,12 @@ namespace DG.Tweening
                     }
                 }
             tweens.RemoveAll(t => t.killed);
+        }
+
+        /// <summary>The live tweens of that target, for the target-based shortcuts.</summary>
+        internal static List<Tween> Of(UnityEngine.Object target)
+        {
+            return tweens.FindAll(t => !t.killed && ReferenceEquals(t.target, target));
         }
 
         public static int KillAll(bool complete = false)

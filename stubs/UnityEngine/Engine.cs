@@ -11,6 +11,7 @@ namespace UnityEngine
         {
             public double at;
             public MonoBehaviour owner;
+            public string methodName;
             public Action action;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour: script base with coroutines and Invoke.
+// Stand-in for UnityEngine.MonoBehaviour: script base with coroutines, Invoke and CancelInvoke.
 using System.Collections;
 using System.Reflection;
 
@@ -44,7 +44,13 @@ namespace UnityEngine
                 Debug.LogWarning("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
                 return;
             }
-            Engine.invokes.Add(new Engine.Invocation { at = Time.timeAsDouble + time, owner = this, action = () => Lifecycle.Call(this, method) });
+            Engine.invokes.Add(new Engine.Invocation { at = Time.timeAsDouble + time, owner = this, methodName = methodName, action = () => Lifecycle.Call(this, method) });
+        }
+
+        /// <summary>Cancels the pending Invoke calls of methodName on this script.</summary>
+        public void CancelInvoke(string methodName)
+        {
+            Engine.invokes.RemoveAll(inv => inv.owner == this && inv.methodName == methodName);
         }
     }
 }

@@ -37,5 +37,8 @@ namespace UnityEngine
         public string error { get; private set; }
         public string text { get; private set; } = "";
         public override bool keepWaiting { get { return !done; } }
+
+        /// <summary>Nothing native is held here; the reply is already read.</summary>
+        public void Dispose() { }
     }
 }
