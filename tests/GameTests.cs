@@ -234,15 +234,15 @@ public class GameTests : Play
         Assert.Equal(Color.red, GameObject.Find("btnBomb").GetComponent<Image>().color);
         var p = Pieces();
         var area = new[] { p[1, 1], p[2, 2], p[3, 3], p[1, 3], p[3, 1] };
-        var (a, b) = (p[5, 5], p[5, 6]);
+        var kept = p[5, 5];
         Run("tap 2 2");
         // A swap during the blast's one second is not taken.
         Run("swap 5 5 5 6");
         for (int i = 0; i < 10; i++)
         {
             Wait(0.05f);
-            Assert.Same(a, Pieces()[5, 5]);
-            Assert.Equal(Find<Board>().GetPositionPieceAt(5, 5), a.GetComponent<RectTransform>().anchoredPosition);
+            Assert.Same(kept, Pieces()[5, 5]);
+            Assert.Equal(Find<Board>().GetPositionPieceAt(5, 5), kept.GetComponent<RectTransform>().anchoredPosition);
         }
         Wait(3);
         Assert.All(area, a => Assert.True(a == null));
