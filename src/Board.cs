@@ -463,14 +463,14 @@ public class Board : MonoBehaviour
     {
         if (prefab != null)
         {
-            GameObject fire = Instantiate(prefab) as GameObject;
-            fire.name = "Efx (" + x + "," + y + ")";
-            fire.transform.SetParent(tilesParent, false);
-            // Unlike pieces, no PIVOT_OFFSET is added. Callers pass 41 as an offset when the
-            // effect must be centred on a cell.
-            fire.GetComponent<RectTransform>().anchoredPosition = 
+            GameObject efx = Instantiate(prefab) as GameObject;
+            efx.name = "Efx (" + x + "," + y + ")";
+            efx.transform.SetParent(tilesParent, false);
+            // Unlike pieces, no PIVOT_OFFSET is added. Callers pass half a tile as an offset when
+            // the effect must be centred on a cell.
+            efx.GetComponent<RectTransform>().anchoredPosition = 
                 new Vector2(x * TILE_WIDTH + offsetX, y * TILE_HEIGHT + offsetY); 
-            return fire;
+            return efx;
         }
         return null;
     }
@@ -639,10 +639,10 @@ public class Board : MonoBehaviour
         else if (bombType == BombType.RowAndColumn)
         {
             // The vertical light is laid from the bottom cell of column x and the horizontal one
-            // from the left cell of row y. Each is centred with a 41 offset along its own axis.
-            MakeEfx(efxVerticalLightPrefab, x, 0, 41, 0);
-            MakeEfx(efxHorizontalLightPrefab, 0, y, 0, 41);
-            MakeEfx(efxCirleLight, x, y, 41, 41);
+            // from the left cell of row y. Each is centred with a half-tile offset along its own axis.
+            MakeEfx(efxVerticalLightPrefab, x, 0, TILE_WIDTH / 2, 0);
+            MakeEfx(efxHorizontalLightPrefab, 0, y, 0, TILE_HEIGHT / 2);
+            MakeEfx(efxCirleLight, x, y, TILE_WIDTH / 2, TILE_HEIGHT / 2);
         }
         else if (bombType == BombType.Color)
         {
@@ -890,7 +890,7 @@ public class Board : MonoBehaviour
 
     /// <summary>
     /// Each swap starts a new combo at 0. A swap involving a missing piece does nothing and leaves
-    /// input disabled.
+    /// input as the caller left it.
     /// </summary>
     IEnumerator SwitchTilesRoutine(Tile clickedTile, Tile targetTile)
     {
@@ -899,8 +899,6 @@ public class Board : MonoBehaviour
         Piece clickedPiece = m_Pieces[clickedTile.xIndex, clickedTile.yIndex];
         Piece targetPiece = m_Pieces[targetTile.xIndex, targetTile.yIndex];
 
-        // Returning here leaves m_InputEnable false, since every caller disabled it before
-        // starting the swap.
         if (clickedPiece == null || targetPiece == null)
         {
             yield break;
@@ -1005,23 +1003,23 @@ public class Board : MonoBehaviour
                 PlaySoundMatches();
                 GameManager.instance.comboNumber.Value += 1;
 
-                BombType bomb = BombType.None;
+                BombType bombType = BombType.None;
                 // The record keeps the bomb type found among the matched pieces.
                 foreach (var piece in clickedPieceMatches)
                 {
-                    bomb = GetBombType(piece) != BombType.None ? GetBombType(piece) : bomb;
+                    bombType = GetBombType(piece) != BombType.None ? GetBombType(piece) : bombType;
                 }
 
                 // When a colour bomb is involved, the record counts the union of the line match
                 // and the colour match.
                 if (colorMatches.Count == 0)
                 {
-                    AddExplodeObject(targetPiece.xIndex, targetPiece.yIndex, clickedPieceMatches.Count, bomb);
+                    AddExplodeObject(targetPiece.xIndex, targetPiece.yIndex, clickedPieceMatches.Count, bombType);
                 }
                 else
                 {
-                    bomb = BombType.Color;
-                    AddExplodeObject(targetPiece.xIndex, targetPiece.yIndex, clickedPieceMatches.ToList().Union(colorMatches).ToList().Count, bomb);
+                    bombType = BombType.Color;
+                    AddExplodeObject(targetPiece.xIndex, targetPiece.yIndex, clickedPieceMatches.ToList().Union(colorMatches).ToList().Count, bombType);
 
                 }
             }
@@ -1031,20 +1029,20 @@ public class Board : MonoBehaviour
                 PlaySoundMatches();
                 GameManager.instance.comboNumber.Value += 1;
 
-                BombType bomb = BombType.None;
+                BombType bombType = BombType.None;
                 foreach (var piece in targetPieceMatches)
                 {
-                    bomb = GetBombType(piece) != BombType.None ? GetBombType(piece) : bomb;
+                    bombType = GetBombType(piece) != BombType.None ? GetBombType(piece) : bombType;
                 }
 
                 if (colorMatches.Count == 0)
                 {
-                    AddExplodeObject(clickedPiece.xIndex, clickedPiece.yIndex, targetPieceMatches.Count, bomb);
+                    AddExplodeObject(clickedPiece.xIndex, clickedPiece.yIndex, targetPieceMatches.Count, bombType);
                 }
                 else
                 {
-                    bomb = BombType.Color;
-                    AddExplodeObject(clickedPiece.xIndex, clickedPiece.yIndex, targetPieceMatches.ToList().Union(colorMatches).ToList().Count, bomb);
+                    bombType = BombType.Color;
+                    AddExplodeObject(clickedPiece.xIndex, clickedPiece.yIndex, targetPieceMatches.ToList().Union(colorMatches).ToList().Count, bombType);
                 }
             }
 
@@ -1335,9 +1333,9 @@ public class Board : MonoBehaviour
             foreach (var piece in verticalMatches)
             {
                 List<Piece> breakPieces = FindBreakAt(piece.xIndex, piece.yIndex);
-                foreach (var breakPieces_index in breakPieces)
+                foreach (var breakPiece in breakPieces)
                 {
-                    breakPieces_index.BreakPiece();
+                    breakPiece.BreakPiece();
                 }
             }
 
@@ -1359,9 +1357,9 @@ public class Board : MonoBehaviour
             foreach (var piece in horizontalMatches)
             {
                 List<Piece> breakPieces = FindBreakAt(piece.xIndex, piece.yIndex);
-                foreach (var breakPieces_index in breakPieces)
+                foreach (var breakPiece in breakPieces)
                 {
-                    breakPieces_index.BreakPiece();
+                    breakPiece.BreakPiece();
                 }
             }
 
@@ -1468,11 +1466,11 @@ public class Board : MonoBehaviour
                                 }
                             }
 
-                            List<Piece> colorPieces = FindBreakAt(item.xIndex, item.yIndex);
+                            List<Piece> breakPieces = FindBreakAt(item.xIndex, item.yIndex);
 
-                            foreach (var colorPieces_index in colorPieces)
+                            foreach (var breakPiece in breakPieces)
                             {
-                                colorPieces_index.BreakPiece();
+                                breakPiece.BreakPiece();
                             }
                         }
                     }
@@ -1625,9 +1623,8 @@ public class Board : MonoBehaviour
     List<Piece> CollapseColumn(int column)
     {
         List<Piece> movingPieces = new List<Piece>();
-        // The scan stops below the top cell (i < 6 while y reaches 6). Nothing lies above y = 6
-        // that could fill it.
-        for (int i = 0; i < Rows; i++)
+        // The scan stops below the top cell. Nothing lies above it that could fill it.
+        for (int i = 0; i < Colums - 1; i++)
         {
             if (m_Pieces[column, i] == null)
             {
@@ -1715,7 +1712,7 @@ public class Board : MonoBehaviour
         if (pieces.Count >= 4)
         {
             //Animation bomb
-            yield return new WaitForSeconds(0.25f);
+            yield return new WaitForSeconds(CollapseBombTime);
         }
 
 
@@ -1729,9 +1726,6 @@ public class Board : MonoBehaviour
 
             List<Piece> bombedPieces2 = GetBombedPieces(pieces);
             pieces = pieces.ToList().Union(bombedPieces2).ToList();
-
-            //Cache pieces
-            List<Piece> tempPieces = pieces;
 
             // ContainsBomb only looks when the list has at least Constant.MinimumMatches entries.
             // The 0.5 s pause is skipped for smaller lists.
@@ -1782,7 +1776,7 @@ public class Board : MonoBehaviour
 
             // Columns are taken from the pre-clear list. Every column that lost a piece, including
             // to a bomb blast, gets collapsed.
-            movingPieces = CollapseColumn(tempPieces);
+            movingPieces = CollapseColumn(pieces);
 
             //Waiting for collapse to complete
             while (!IsCollapsed(movingPieces))
@@ -1867,8 +1861,7 @@ public class Board : MonoBehaviour
     //Get all of pieces in row from a bomb peice
     List<Piece> GetRowPieces(int row)
     {
-        // The argument is a y value and the loop runs over x. GetRowPieces(Rows) therefore reads y
-        // = 6, the top line.
+        // The argument is a y value and the loop runs over x.
         List<Piece> pieces = new List<Piece>();
         for (int i = 0; i < Rows; i++)
         {
@@ -1993,8 +1986,6 @@ public class Board : MonoBehaviour
     {
         List<Piece> newMatches = new List<Piece>();
 
-        List<Piece> tempMatches = GetAdjacentPieces(x, y, 1).Concat(matches).ToList();
-
         foreach (var item in matches)
         {
             if (newMatches.ContainsNoAlloc(item))
@@ -2114,7 +2105,7 @@ public class Board : MonoBehaviour
     bool ContainsBomb(List<Piece> matches)
     {
         // Lists shorter than Constant.MinimumMatches are never reported as containing a bomb.
-        if (matches.Count() >= Constant.MinimumMatches)
+        if (matches.Count >= Constant.MinimumMatches)
         {
             foreach (Piece piece in matches)
             {
@@ -2129,7 +2120,7 @@ public class Board : MonoBehaviour
 
     bool ContainsBreak(List<Piece> matches)
     {
-        if (matches.Count() >= Constant.MinimumMatches)
+        if (matches.Count >= Constant.MinimumMatches)
         {
             foreach (Piece piece in matches)
             {
@@ -2522,8 +2513,7 @@ public class Board : MonoBehaviour
             yield return null;
         }
 
-        // Rows equals 6, used here as the y of the top line.
-        List<Piece> rowPieces = GetRowPieces(Rows);
+        List<Piece> rowPieces = GetRowPieces(Colums - 1);
 
         //Game Over
         if (ContainsBreak(rowPieces))
@@ -2541,7 +2531,7 @@ public class Board : MonoBehaviour
     /// </summary>
     void PullUp() 
     {
-        List<Piece> matches = GetRowPieces(Rows);
+        List<Piece> matches = GetRowPieces(Colums - 1);
         ClearPieceAt(matches);
         StartCoroutine(CollapsePullUpRoutine());
     }
