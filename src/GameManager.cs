@@ -164,10 +164,9 @@ public class GameManager : MonoBehaviour
         }
         #endregion
 
-        HeroPrefs heroPrefs = null;
         for (int i = 0; i < GamePlayerPrefs.HeroPrefs.Length; i++)
         {
-            heroPrefs = GamePlayerPrefs.HeroPrefs[i];
+            HeroPrefs heroPrefs = GamePlayerPrefs.HeroPrefs[i];
             // Only heroes that are both unlocked and selected are placed. Heroes are placed by
             // their prop slot, so two selected heroes with the same prop both go to one base.
             if (heroPrefs.unlock == 1 && heroPrefs.selected == 1)
@@ -191,7 +190,6 @@ public class GameManager : MonoBehaviour
 
         Listener();
 
-        // Runs last so the enemies it may stop for tutorial 3 already exist.
         InvokeTutorial3();
     }
     #endregion
@@ -573,12 +571,11 @@ public class GameManager : MonoBehaviour
 
             if (efx != null)
             {
-                Vector2 atkPosition = Vector2.zero;
                 GameObject temp = Instantiate(efx);
                 temp.transform.SetParent(root, false);
 
                 temp.GetComponent<RectTransform>().anchoredPosition = canvas.WorldToCanvas(e.position);
-                atkPosition = rtBases[idxExplode].anchoredPosition;
+                Vector2 atkPosition = rtBases[idxExplode].anchoredPosition;
 
                 // The hero's attack happens only when the bullet reaches the base, at speed 1000.
                 // It does not happen at the moment of the match.
@@ -639,7 +636,7 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < rtFences.Length; i++)
         {
             RectTransform rtFence = rtFences[i];
-            AddEfx(efxIncreaseHpPrefab, rtFence.transform, Constant.Vec2);
+            AddEfx(efxIncreaseHpPrefab, rtFence.transform, Constant.FenceEfxOffset);
         }
     }
 
@@ -656,7 +653,7 @@ public class GameManager : MonoBehaviour
         {
             SoundManager.PlaySound("effect_monster_atk_shield");
             shieldNumber.Value--;
-            AddEfx(efxShieldPrefab, hit.transform, Constant.Vec2);
+            AddEfx(efxShieldPrefab, hit.transform, Constant.FenceEfxOffset);
             return;
         }
         UIManager.instance.UpdateBloodBar(dmg);
@@ -677,8 +674,7 @@ public class GameManager : MonoBehaviour
         // They are kept so a cleared field can cancel them and reschedule from the new curWave.
         for (int i = curWave.Value; i < waveLength; i++)
         {
-            var spawnRoutine = StartCoroutine(SpawnAutomatic(i));
-            spawnRoutines.Add(spawnRoutine);
+            spawnRoutines.Add(StartCoroutine(SpawnAutomatic(i)));
         }
     }
 
@@ -697,24 +693,24 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    private IEnumerator SpawnAutomatic(int i)
+    private IEnumerator SpawnAutomatic(int waveIndex)
     {
         if (curWave.Value > 0)
         {
             // Delays are measured from the last wave that spawned, because this runs again after
             // an early clear. For example, with wave times 10, 25 and 40 and curWave 1, wave 2
             // waits 25 - 10 = 15 s and wave 3 waits 30 s.
-            yield return new WaitForSeconds(dataMap.waves[i].time - dataMap.waves[curWave.Value - 1].time);
+            yield return new WaitForSeconds(dataMap.waves[waveIndex].time - dataMap.waves[curWave.Value - 1].time);
         }
         else
         {
-            yield return new WaitForSeconds(dataMap.waves[i].time);
+            yield return new WaitForSeconds(dataMap.waves[waveIndex].time);
         }
 
-        StartCoroutine(NextWave(i));
+        StartCoroutine(NextWave(waveIndex));
     }
 
-    private IEnumerator NextWave(int i)
+    private IEnumerator NextWave(int waveIndex)
     {
         // sound
         if (curWave.Value < TotalWave - 1)
@@ -733,7 +729,7 @@ public class GameManager : MonoBehaviour
         }
 
         // spawn monster
-        foreach (MonsterData monster in dataMap.waves[i].monsters)
+        foreach (MonsterData monster in dataMap.waves[waveIndex].monsters)
         {
             var monsterPrefab = Instantiate(monsterDict[monster.id]);
             SetMonsterParent(monsterPrefab.transform, monster.row);
@@ -747,13 +743,13 @@ public class GameManager : MonoBehaviour
         curWave.Value++;
     }
 
-    private IEnumerator SpawnRound(int i)
+    private IEnumerator SpawnRound(int waveIndex)
     {
         // Unlike SpawnAutomatic, this waits the wave's full time, not the offset from the previous
         // wave.
-        yield return new WaitForSeconds(dataMap.waves[i].time);
+        yield return new WaitForSeconds(dataMap.waves[waveIndex].time);
 
-        foreach (MonsterData monster in dataMap.waves[i].monsters)
+        foreach (MonsterData monster in dataMap.waves[waveIndex].monsters)
         {
             var monsterPrefab = Instantiate(monsterDict[monster.id]);
             SetMonsterParent(monsterPrefab.transform, monster.row);
@@ -836,7 +832,7 @@ public class GameManager : MonoBehaviour
         }
         // A monster that appears in several waves is added once per appearance, so it is
         // proportionally more likely to be picked.
-        MonsterData mData = listMonsters[(int)UnityEngine.Random.Range(0, listMonsters.Count)];
+        MonsterData mData = listMonsters[UnityEngine.Random.Range(0, listMonsters.Count)];
         var monsterPrefab = Instantiate(monsterDict[mData.id]);
         SetMonsterParent(monsterPrefab.transform, mData.row);
         monsterPrefab.GetComponent<RectTransform>().anchoredPosition = canvas.WorldToCanvas(position);
@@ -917,11 +913,11 @@ public class GameManager : MonoBehaviour
         {
             // x is picked in world units, up to 1 unit beyond either anchor, then converted to
             // canvas space. y snaps to one of the lane spawn heights.
-            float spawnX = canvas.WorldToCanvas(new Vector2(UnityEngine.Random.Range(MinX - 1f, MaxX + 1f), 0f)).x;
-            float spawnY = this.spawnY[UnityEngine.Random.Range(0, this.spawnY.Length)];
+            float x = canvas.WorldToCanvas(new Vector2(UnityEngine.Random.Range(MinX - 1f, MaxX + 1f), 0f)).x;
+            float y = spawnY[UnityEngine.Random.Range(0, spawnY.Length)];
             GameObject temp = Instantiate(clampTrapPrefab);
             temp.transform.SetParent(trapRoot, false);
-            temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(spawnX, spawnY);
+            temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
         }
     }
 
@@ -929,12 +925,12 @@ public class GameManager : MonoBehaviour
     {
         if (mushroomTrapPrefab != null)
         {
-            float spawnX = canvas.WorldToCanvas(new Vector2(UnityEngine.Random.Range(MinX - 1f, MaxX + 1f), 0f)).x;
-            float spawnY = this.spawnY[UnityEngine.Random.Range(0, this.spawnY.Length)];
+            float x = canvas.WorldToCanvas(new Vector2(UnityEngine.Random.Range(MinX - 1f, MaxX + 1f), 0f)).x;
+            float y = spawnY[UnityEngine.Random.Range(0, spawnY.Length)];
 
             GameObject temp = Instantiate(mushroomTrapPrefab);
             temp.transform.SetParent(trapRoot, false);
-            temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(spawnX, spawnY);
+            temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
         }
     }
 
@@ -942,12 +938,12 @@ public class GameManager : MonoBehaviour
     {
         if (thornTrapPrefab != null)
         {
-            float spawnX = canvas.WorldToCanvas(new Vector2(UnityEngine.Random.Range(MinX - 1f, MaxX + 1f), 0f)).x;
-            float spawnY = this.spawnY[UnityEngine.Random.Range(0, this.spawnY.Length)];
+            float x = canvas.WorldToCanvas(new Vector2(UnityEngine.Random.Range(MinX - 1f, MaxX + 1f), 0f)).x;
+            float y = spawnY[UnityEngine.Random.Range(0, spawnY.Length)];
 
             GameObject temp = Instantiate(thornTrapPrefab);
             temp.transform.SetParent(trapRoot, false);
-            temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(spawnX, spawnY);
+            temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
         }
     }
 

@@ -225,7 +225,7 @@ public class UIManager : MonoBehaviour
             return trapButton2.transform.position;
         if (index == 2)
             return trapButton3.transform.position;
-        return new Vector2();
+        return Vector2.zero;
     }
 
     /// <summary>
@@ -367,29 +367,29 @@ public class UIManager : MonoBehaviour
     }
     private void UIUpdateCoin(int coin)
     {
-        txtCoin.text = string.Empty + coin;
+        txtCoin.text = coin.ToString();
     }
 
     private void UIUpdateDiamond(int diamond)
     {
-        txtDiamond.text = string.Empty + diamond;
+        txtDiamond.text = diamond.ToString();
     }
 
     private void UIUpdateSearchItem(int searchItem)
     {
-        txtSearchNumber.text = string.Empty + searchItem;
+        txtSearchNumber.text = searchItem.ToString();
     }
     private void UIUpdateBombItem(int bombItem)
     {
-        txtBombNumber.text = string.Empty + bombItem;
+        txtBombNumber.text = bombItem.ToString();
     }
     private void UIUpdateRefreshItem(int refreshItem)
     {
-        txtRefreshNumber.text = string.Empty + refreshItem;
+        txtRefreshNumber.text = refreshItem.ToString();
     }
     private void UIUpdateEnergyItem(int energyItem)
     {
-        txtEnergyNumber.text = string.Empty + energyItem;
+        txtEnergyNumber.text = energyItem.ToString();
     }
 
     /// <summary>
@@ -455,15 +455,15 @@ public class UIManager : MonoBehaviour
     /// The shield text's parent is the whole shield widget. It is shown only while the value is
     /// positive.
     /// </summary>
-    public void UIUpdateShield(int txtValue)
+    public void UIUpdateShield(int shield)
     {
-        if (txtValue > 0)
+        if (shield > 0)
         {
             if (!txtShield.transform.parent.gameObject.activeSelf)
             {
                 txtShield.transform.parent.gameObject.SetActive(true);
             }
-            txtShield.text = txtValue.ToString();
+            txtShield.text = shield.ToString();
         }
         else
         {
@@ -477,12 +477,11 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// hp is damage, not a new total. For example, curHp 100 and hp 15 leave 85, which is also
-    /// pushed to the bar.
+    /// For example, curHp 100 and damage 15 leave 85, which is also pushed to the bar.
     /// </summary>
-    public void UpdateBloodBar(int hp)
+    public void UpdateBloodBar(int damage)
     {
-        GameManager.instance.curHp -= hp;
+        GameManager.instance.curHp -= damage;
         bloodScript.CurrentValue = GameManager.instance.curHp;
     }
 
@@ -503,7 +502,7 @@ public class UIManager : MonoBehaviour
         });
     }
 
-    bool isVictoryEnable = false;
+    bool isVictoryShown = false;
     public void ShowWarning()
     {
         // Loads the prefab from Resources on every call, and each call adds a new instance.
@@ -517,11 +516,11 @@ public class UIManager : MonoBehaviour
     {
         // A map with a boss_id shows the victory dialog for that hero, but only once per
         // UIManager. Later wins, and maps with an empty boss_id, open the plain win dialog.
-        if (gm.DataMap.boss_id != string.Empty && !isVictoryEnable)
+        if (gm.DataMap.boss_id != string.Empty && !isVictoryShown)
         {
             if (popVictory != null)
             {
-                isVictoryEnable = true;
+                isVictoryShown = true;
                 DataHeroes dataHeroes = GameData.instance.GetDataHeroById(gm.DataMap.boss_id);
                 popVictory.GetComponent<PopVictory>().Init(dataHeroes);
                 popVictory.GetComponent<PopVictory>().OpenDialog();
