@@ -42,7 +42,7 @@ public class Dragon1 : DragonBase
 
     public override void OnComplete()
     {
-        GameObject efxLaze = gm.AddEfx(efxSkillPrefab2, bulletPoint2.position);
+        gm.AddEfx(efxSkillPrefab2, bulletPoint2.position);
         MakeDamage();
 
     }

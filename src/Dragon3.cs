@@ -40,7 +40,7 @@ public class Dragon3 : DragonBase
 
     public override void OnComplete()
     {
-        GameObject efxLaze = gm.AddEfx(efxSkillPrefab2, bulletPoint2.position);
+        gm.AddEfx(efxSkillPrefab2, bulletPoint2.position);
         MakeDamage();
 
     }

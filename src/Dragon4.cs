@@ -39,7 +39,7 @@ public class Dragon4 : DragonBase
 
     public override void OnComplete()
     {
-        GameObject efxLaze = gm.AddEfx(efxSkillPrefab2, bulletPoint2.position);
+        gm.AddEfx(efxSkillPrefab2, bulletPoint2.position);
         // Runs from the animation Complete callback, before the base class destroys this dragon,
         // so the scene is still intact here.
         MakeDamage();

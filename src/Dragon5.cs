@@ -39,7 +39,7 @@ public class Dragon5 : DragonBase
 
     public override void OnComplete()
     {
-        GameObject efxLaze = gm.AddEfx(efxSkillPrefab2, bulletPoint2.position);
+        gm.AddEfx(efxSkillPrefab2, bulletPoint2.position);
         // Called from the Complete handler just before the base class destroys this object. Damage
         // therefore lands after the first effect and before the dragon disappears.
         MakeDamage();

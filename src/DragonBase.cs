@@ -100,9 +100,7 @@ public class DragonBase : MonoBehaviour
         if (trackEntry != null && trackEntry.animation.name.Equals(SKILL))
         {
             OnComplete();
-            // Destroy is deferred to the end of the frame, so OnComplete still runs on a live
-            // object.
-            Destroy(this.gameObject);
+            Destroy(gameObject);
         }
     }
 

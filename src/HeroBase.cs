@@ -21,7 +21,7 @@ public class HeroBase : MonoBehaviour
 
     protected int star, prop, dmg, intelli, maxLv, dmgMultiplier;
     protected GameManager gm;
-    protected ExplodeObject e;
+    protected ExplodeObject explodeObject;
     public List<MonsterBase> monsters;
     private void Start() 
     {
@@ -99,7 +99,7 @@ public class HeroBase : MonoBehaviour
             RemoveListenerAnimation();
             this.heroObject = heroObject;
             animator = heroObject.animator;
-            atkPoint = (Vector2)heroObject.atkPoint.position;
+            atkPoint = heroObject.atkPoint.position;
             RegisterListenerAnimation();
         }
     }
@@ -108,7 +108,7 @@ public class HeroBase : MonoBehaviour
     {
         if (heroObject != null && heroObject.efxSkillPrefab != null) 
         {
-            gm.AddEfx(heroObject.efxSkillPrefab, (Vector2)gm.efxSkillPosition.position);
+            gm.AddEfx(heroObject.efxSkillPrefab, gm.efxSkillPosition.position);
         }
     }
 
@@ -144,7 +144,7 @@ public class HeroBase : MonoBehaviour
 
     public void Attack(ExplodeObject e) 
     {
-        this.e = e;
+        explodeObject = e;
         // Adds rather than assigns, and only an attack that resolves sets it back to zero. With
         // dmg 10, a pending 3 plus a new 4 gives a hit of 70.
         dmgMultiplier += e.number;
@@ -223,15 +223,15 @@ public class HeroBase : MonoBehaviour
         // A bomb type other than these three leaves the list empty, so no bullet is fired and the
         // multiplier is only cleared.
         monsters = new List<MonsterBase>();
-        if (e.bomb == BombType.Adjacent)
+        if (explodeObject.bomb == BombType.Adjacent)
         {
             monsters = gm.GetMultiplierMonster(2);
         }
-        else if (e.bomb == BombType.RowAndColumn)
+        else if (explodeObject.bomb == BombType.RowAndColumn)
         {
             monsters = gm.GetMultiplierMonster(3);
         }
-        else if (e.bomb == BombType.Color)
+        else if (explodeObject.bomb == BombType.Color)
         {
             // Only the Color bomb hits every monster on screen and plays the skill effect.
             monsters = gm.GetAllMonsterOnSreen();
@@ -256,7 +256,7 @@ public class HeroBase : MonoBehaviour
         }
     }
 
-    private void Shoot(GameObject bulletPrefab, int idx, int idxSlot, int _dmgMultiplier)
+    private void Shoot(GameObject bulletPrefab, int idx, int idxSlot, int multiplier)
     {
         // The target is captured here so each bullet hits the monster it was fired at, even after
         // the monsters list is replaced by a later special attack.
@@ -287,7 +287,7 @@ public class HeroBase : MonoBehaviour
                     gm.AddEfxSnow(Random.Range(0, 4), targetPosition);
                 }
                 target.Push();
-                target.HitDamage(dmg * _dmgMultiplier);
+                target.HitDamage(dmg * multiplier);
             }
         }, 1000);
     }

@@ -6,13 +6,13 @@ public class HeroSlot1 : HeroBase
     [SerializeField] GameObject bulletPrefab;
 
     /// <summary>
-    /// e is set by Attack before this runs. Any bomb type takes the multi-target path, and slot 1
-    /// shows wind.
+    /// explodeObject is set by Attack before this runs. Any bomb type takes the multi-target path,
+    /// and slot 1 shows wind.
     /// </summary>
     public override void OnAttack()
     {
         SoundManager.PlaySound("effect_skill1");
-        if (e.bomb != BombType.None) 
+        if (explodeObject.bomb != BombType.None) 
         {
             AttackSpecial(bulletPrefab, 1);
         }

@@ -6,13 +6,13 @@ public class HeroSlot2 : HeroBase
     [SerializeField] GameObject bulletPrefab;
 
     /// <summary>
-    /// e is set by Attack before this runs. Any bomb type takes the multi-target path, and slot 2
-    /// shows fire.
+    /// explodeObject is set by Attack before this runs. Any bomb type takes the multi-target path,
+    /// and slot 2 shows fire.
     /// </summary>
     public override void OnAttack()
     {
         SoundManager.PlaySound("effect_skill2");
-        if (e.bomb != BombType.None) 
+        if (explodeObject.bomb != BombType.None) 
         {
             AttackSpecial(bulletPrefab, 2);
         }

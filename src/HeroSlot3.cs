@@ -6,13 +6,13 @@ public class HeroSlot3 : HeroBase
     [SerializeField] GameObject bulletPrefab;
 
     /// <summary>
-    /// e is set by Attack before this runs. Any bomb type takes the multi-target path, and slot 3
-    /// shows thunder.
+    /// explodeObject is set by Attack before this runs. Any bomb type takes the multi-target path,
+    /// and slot 3 shows thunder.
     /// </summary>
     public override void OnAttack()
     {
         SoundManager.PlaySound("effect_skill3");
-        if (e.bomb != BombType.None) 
+        if (explodeObject.bomb != BombType.None) 
         {
             AttackSpecial(bulletPrefab, 3);
         }

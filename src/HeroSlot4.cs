@@ -6,13 +6,13 @@ public class HeroSlot4 : HeroBase
     [SerializeField] GameObject bulletPrefab;
 
     /// <summary>
-    /// e is set by Attack before this runs. Any bomb type takes the multi-target path, and slot 4
-    /// shows snow.
+    /// explodeObject is set by Attack before this runs. Any bomb type takes the multi-target path,
+    /// and slot 4 shows snow.
     /// </summary>
     public override void OnAttack()
     {
         SoundManager.PlaySound("effect_skill4");
-        if (e.bomb != BombType.None) 
+        if (explodeObject.bomb != BombType.None) 
         {
             AttackSpecial(bulletPrefab, 4);
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class TrapBox : MonsterBase
 {
     private float x;
-    private float y;
+    private float baseY;
     private bool moveDirection;
 
     public override void Init()
@@ -26,7 +26,7 @@ public class TrapBox : MonsterBase
         //find this on GameManager
         gm = GameManager.instance;
         x = transform.position.x;
-        y = transform.position.y;
+        baseY = transform.position.y;
         moveDirection = true;
     }
 
@@ -55,7 +55,7 @@ public class TrapBox : MonsterBase
         // bob to plus or minus 0.167 units.
         var fxY = Mathf.Sin(6 * x);
         // The same offset is written to z as to y.
-        transform.position = new Vector3(x, y + (fxY/6), y + (fxY/6));
+        transform.position = new Vector3(x, baseY + (fxY/6), baseY + (fxY/6));
         if(!onScreen)
         {
             if (transform.position.x > gm.MaxX)
