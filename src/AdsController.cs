@@ -17,14 +17,13 @@ public class AdsController : MonoBehaviour
 		HeyzapAds.Start("YOUR_HEYZAP_PUBLISHER_ID", 0);
 		if (!FB.IsInitialized)
 		{
-			FB.Init(new InitDelegate(this.InitCallback), new HideUnityDelegate(this.OnHideUnity), null);
+			FB.Init(InitCallback, OnHideUnity, null);
 		}
 		else
 		{
 			FB.ActivateApp();
 		}
-		PlayGamesClientConfiguration playGamesClientConfiguration = new PlayGamesClientConfiguration.Builder().Build();
-		PlayGamesPlatform.InitializeInstance(playGamesClientConfiguration);
+		PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
 		PlayGamesPlatform.DebugLogEnabled = true;
 		PlayGamesPlatform.Activate();
 	}
@@ -43,13 +42,13 @@ public class AdsController : MonoBehaviour
 	private void Start()
 	{
 		// The first instance wins and survives scene loads; later copies destroy themselves.
-		if (AdsController.singleton != null)
+		if (singleton != null)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			return;
 		}
-		AdsController.singleton = this;
-		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		singleton = this;
+		DontDestroyOnLoad(gameObject);
 		Social.localUser.Authenticate(delegate(bool success)
 		{
 		});
@@ -104,25 +103,25 @@ public class AdsController : MonoBehaviour
 					// English.
 					if (Application.systemLanguage == SystemLanguage.Vietnamese)
 					{
-						MNPopup mnpopup = new MNPopup("Chúc mừng", "Chúc mừng bạn đã nhận quà thành công!");
-						mnpopup.AddAction("Ok", delegate()
+						MNPopup popup = new MNPopup("Chúc mừng", "Chúc mừng bạn đã nhận quà thành công!");
+						popup.AddAction("Ok", delegate()
 						{
 						});
-						mnpopup.AddDismissListener(delegate()
+						popup.AddDismissListener(delegate()
 						{
 						});
-						mnpopup.Show();
+						popup.Show();
 					}
 					else
 					{
-						MNPopup mnpopup2 = new MNPopup("Congratulations", "The Gift has been received successfully!");
-						mnpopup2.AddAction("Ok", delegate()
+						MNPopup popup = new MNPopup("Congratulations", "The Gift has been received successfully!");
+						popup.AddAction("Ok", delegate()
 						{
 						});
-						mnpopup2.AddDismissListener(delegate()
+						popup.AddDismissListener(delegate()
 						{
 						});
-						mnpopup2.Show();
+						popup.Show();
 					}
 					// An rd1 of 0 pays 100 coins; any other value pays 5 diamonds.
 					if (PopGift.rd1 == 0)
@@ -156,59 +155,59 @@ public class AdsController : MonoBehaviour
 				{
 					if (Application.systemLanguage == SystemLanguage.Vietnamese)
 					{
-						MNPopup mnpopup3 = new MNPopup("Lỗi", "Không hoàn thành Video! Xin thử lại!");
-						mnpopup3.AddAction("Ok", delegate()
+						MNPopup popup = new MNPopup("Lỗi", "Không hoàn thành Video! Xin thử lại!");
+						popup.AddAction("Ok", delegate()
 						{
 						});
-						mnpopup3.AddDismissListener(delegate()
+						popup.AddDismissListener(delegate()
 						{
 						});
-						mnpopup3.Show();
+						popup.Show();
 					}
 					else
 					{
-						MNPopup mnpopup4 = new MNPopup("Opps", "Not completed Ads! Please try again!");
-						mnpopup4.AddAction("Ok", delegate()
+						MNPopup popup = new MNPopup("Opps", "Not completed Ads! Please try again!");
+						popup.AddAction("Ok", delegate()
 						{
 						});
-						mnpopup4.AddDismissListener(delegate()
+						popup.AddDismissListener(delegate()
 						{
 						});
-						mnpopup4.Show();
+						popup.Show();
 					}
 				}
 			};
 			// The listener must be set before Show so the result event reaches it.
 			HZIncentivizedAd.SetDisplayListener(adDisplayListener);
 			HZIncentivizedAd.Show();
-			AdsController.LoadUnityAds();
+			LoadUnityAds();
 		}
 		else
 		{
 			FirebaseAnalytics.LogEvent("GiftVideoFail", "Failed", 1);
 			if (Application.systemLanguage == SystemLanguage.Vietnamese)
 			{
-				MNPopup mnpopup = new MNPopup("Lỗi", "Không thể nhận video. Xin quay lại sau!");
-				mnpopup.AddAction("Ok", delegate()
+				MNPopup popup = new MNPopup("Lỗi", "Không thể nhận video. Xin quay lại sau!");
+				popup.AddAction("Ok", delegate()
 				{
 				});
-				mnpopup.AddDismissListener(delegate()
+				popup.AddDismissListener(delegate()
 				{
 				});
-				mnpopup.Show();
+				popup.Show();
 			}
 			else
 			{
-				MNPopup mnpopup2 = new MNPopup("Opps", "Faild to load ads! Please try again later!");
-				mnpopup2.AddAction("Ok", delegate()
+				MNPopup popup = new MNPopup("Opps", "Faild to load ads! Please try again later!");
+				popup.AddAction("Ok", delegate()
 				{
 				});
-				mnpopup2.AddDismissListener(delegate()
+				popup.AddDismissListener(delegate()
 				{
 				});
-				mnpopup2.Show();
+				popup.Show();
 			}
-			AdsController.LoadUnityAds();
+			LoadUnityAds();
 		}
 	}
 

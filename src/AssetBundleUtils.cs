@@ -44,18 +44,14 @@ public class AssetBundleUtils
     }
     private static string GetAppFilePath()
     {
-        string assetPath = string.Empty;
         // The trailing slash lets a platform folder name be appended directly.
-        assetPath = "file://" + Application.streamingAssetsPath + "/AssetBundles/";
-        return assetPath;
+        return "file://" + Application.streamingAssetsPath + "/AssetBundles/";
     }
 
     public static string GetAssetBundlePath()
     {
         string platform = GetPlatformFolderName(Application.platform);
-        string strPath = Path.Combine(GetAppFilePath(), platform);
-        strPath = StandardPath(strPath);
-        return strPath;
+        return StandardPath(Path.Combine(GetAppFilePath(), platform));
     }
 
     /// <summary>

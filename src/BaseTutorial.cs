@@ -19,7 +19,7 @@ public class BaseTutorial
     public bool IsComplete
     {
         // Only the stored value 1 counts as complete.
-        get { return GamePlayerPrefs.Tutorials[m_Index] == 1 ? true : false; }
+        get { return GamePlayerPrefs.Tutorials[m_Index] == 1; }
     }
 
     /// <summary>

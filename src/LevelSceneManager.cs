@@ -64,18 +64,18 @@ public class LevelSceneManager : MonoBehaviour
     /// </summary>
     private int LastLandUnlock()
 	{
-		var a = GamePlayerPrefs.Lands.Length;
-		for(int i = 0; i < a; i++)
+		var landCount = GamePlayerPrefs.Lands.Length;
+		for(int i = 0; i < landCount; i++)
 		{
 			if(GamePlayerPrefs.Lands[i] < 1)
 				return i - 1;
 		}
-		return a - 1;
+		return landCount - 1;
     }
 
     IEnumerator SetRefreshNewDay()
     {
-        var date1 = System.DateTime.Now;
+        var today = DateTime.Now;
         var www = new WWW(OnlineTimeUrl);
         while (!www.isDone)
             yield return new WaitForSeconds(0.1f);
@@ -87,13 +87,13 @@ public class LevelSceneManager : MonoBehaviour
             // A reply that cannot be parsed keeps the device's local date.
             DateTime parsed;
             if (DateTime.TryParse(www.text, out parsed))
-                date1 = parsed;
-            var date1Year = date1.DayOfYear;
-            if (date1Year != GamePlayerPrefs.daySave)
+                today = parsed;
+            var dayOfYear = today.DayOfYear;
+            if (dayOfYear != GamePlayerPrefs.daySave)
             {
                 // The new day is only recorded in the static field here; GamePlayerPrefs.daySave
                 // itself is not written in this class.
-                LevelSceneManager.daySaveYear = date1Year;
+                daySaveYear = dayOfYear;
                 btnGiftLogin.gameObject.SetActive(true);  
             }
             else btnGiftLogin.gameObject.SetActive(false);
@@ -149,7 +149,7 @@ public class LevelSceneManager : MonoBehaviour
 
 		targetLand = btnMapIsland[m_LastUnlock].transform;
 
-		tempPos = targetLand.position;
+		landStartPosition = targetLand.position;
 
 		// Lands, imgMapLock, imgMapLabel, imgMapIsland and btnMapIsland are indexed together and
 		// need the same length. A value of 0 counts as locked here, while LastLandUnlock treats
@@ -228,21 +228,21 @@ public class LevelSceneManager : MonoBehaviour
 
 	void UIUpdateCoin(int coin)
 	{
-		txtCoin.text = string.Empty + coin;
+		txtCoin.text = coin.ToString();
 	}
 
 	void UIUpdateDiamond(int diamond)
 	{
-		txtDiamond.text = string.Empty + diamond;
+		txtDiamond.text = diamond.ToString();
 	}
     
 	Transform targetLand;
-	Vector3 tempPos;
+	Vector3 landStartPosition;
     void Update()
     {
         // Time.time % myCurve.length loops the curve, so the unlocked island bobs vertically
         // around its starting position; z is forced to 0.
-        targetLand.position = new Vector3(tempPos.x, tempPos.y + myCurve.Evaluate(Time.time % myCurve.length), 0);
+        targetLand.position = new Vector3(landStartPosition.x, landStartPosition.y + myCurve.Evaluate(Time.time % myCurve.length), 0);
     }
 
 	public void OnClickGiftCode()

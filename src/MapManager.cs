@@ -113,10 +113,9 @@ public class MapManager : MonoBehaviour
             file = "map5";
             SoundManager.PlayMusic("bg_map_5");
         }
-		var obj = Instantiate( Resources.Load<GameObject>("map_scene/" + file) );
+		mapObject = Instantiate( Resources.Load<GameObject>("map_scene/" + file) );
         // The map is placed 0.75 units above the top-left anchor.
-        obj.transform.position = anchorTopLeft.position + new Vector3(0, 0.75f, 0);
-		mapObject = obj;
+        mapObject.transform.position = anchorTopLeft.position + new Vector3(0, 0.75f, 0);
 
 		// Orthographic size is half the view height. For example, size 5 at 16:9 gives a height of
 		// 10 and a width of about 17.8, so the camera centre stays half a width inside each map
@@ -312,12 +311,12 @@ public class MapManager : MonoBehaviour
 
 	void UIUpdateCoin(int coin)
 	{
-		txtCoin.text = string.Empty + coin;
+		txtCoin.text = coin.ToString();
 	}
 
 	void UIUpdateDiamond(int diamond)
 	{
-		txtDiamond.text = string.Empty + diamond;
+		txtDiamond.text = diamond.ToString();
 	}
 
 	
@@ -355,7 +354,7 @@ public class MapManager : MonoBehaviour
 			if(!Physics.Raycast(ray, out raycast))
 			{
 				diference = (Camera.main.ScreenToWorldPoint(Input.mousePosition)) - mainCamera.transform.position;
-				if (isDrag == false)
+				if (!isDrag)
 				{
 					isDrag = true;
 					origin = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -422,8 +421,7 @@ public class MapManager : MonoBehaviour
 		var length = GamePlayerPrefs.MapPrefs.Length;
 		for(int i = 0; i < length; i++)
 		{
-			var e = GamePlayerPrefs.MapPrefs[i];
-			if(e.star < 3) return i - 1;
+			if(GamePlayerPrefs.MapPrefs[i].star < 3) return i - 1;
 		}
 		return 0;
 	}

@@ -48,7 +48,7 @@ public class PopDragon : PopBase
         // The slot right after the highest unlocked index shows its egg without a lock and with
         // frame 1. With nothing unlocked (-1) this is slot 0. The < 4 check keeps lastIdx + 1 at 4
         // or below.
-        var lastIdx = UnlockLastIndex();
+        var lastIdx = LastUnlockedIndex();
         if (lastIdx < 4)
         {
             eggs[lastIdx + 1].SetActive(true);
@@ -88,7 +88,7 @@ public class PopDragon : PopBase
     /// Returns the highest index with unlock == 1, or -1 if none. Unlocked slots need not be
     /// contiguous.
     /// </summary>
-    private int UnlockLastIndex()
+    private int LastUnlockedIndex()
     {
         int result = -1;
         for (int i = 0; i < GamePlayerPrefs.DragonPrefs.Length; i++)

@@ -66,9 +66,9 @@ public class PopDragonDetail : PopBase
 
         SetProperties();
 
-        GameObject drg = GameObject.Instantiate(Resources.Load<GameObject>("ui/dragon/" + dragonPrefs.id));
-        drg.transform.SetParent(skeletonRoot, false);
-        drg.transform.localPosition = Vector2.zero;
+        GameObject dragon = Instantiate(Resources.Load<GameObject>("ui/dragon/" + dragonPrefs.id));
+        dragon.transform.SetParent(skeletonRoot, false);
+        dragon.transform.localPosition = Vector2.zero;
     }
 
     private void SetProperties()

@@ -10,8 +10,8 @@ public class PopGiftLogin : PopBase
     public void onClickPurchase()
     {
         // Grants 100 coins and 2 bombs, then stamps daySave with LevelSceneManager.daySaveYear.
-        GamePlayerPrefs.coin.Value = GamePlayerPrefs.coin.Value + 100;
-        GamePlayerPrefs.bombItem.Value = GamePlayerPrefs.bombItem.Value + 2;
+        GamePlayerPrefs.coin.Value += 100;
+        GamePlayerPrefs.bombItem.Value += 2;
         GamePlayerPrefs.daySave = LevelSceneManager.daySaveYear;
         CloseDialog();
     }

@@ -165,28 +165,28 @@ public class PopHero : PopBase
     {
         for (int i = 0; i < GamePlayerPrefs.HeroPrefs.Length; i++)
         {
-            HeroPrefs hps = GamePlayerPrefs.HeroPrefs[i];
-            DataHeroes data = GameData.instance.GetDataHeroById(hps.id);
+            HeroPrefs heroPrefs = GamePlayerPrefs.HeroPrefs[i];
+            DataHeroes data = GameData.instance.GetDataHeroById(heroPrefs.id);
 
-            if (hps.unlock == 1)
+            if (heroPrefs.unlock == 1)
             {
                 var head = Instantiate(headHorizontalPrefab);
                 // A prop outside 1..4 would index past contentProps. A duplicate hero id makes the
                 // Add below throw.
                 head.transform.SetParent(contentProps[data.prop - 1], false);
-                SetHeadHorizontal(hps, data, head);
+                SetHeadHorizontal(heroPrefs, data, head);
 
                 // Selected heroes also go to the base of their prop. Two selected heroes with the
                 // same prop both land on that base.
-                if (hps.selected == 1)
+                if (heroPrefs.selected == 1)
                 {
-                    if (data.prop == 1) SetHeroToBase1(hps);
-                    else if (data.prop == 2) SetHeroToBase2(hps);
-                    else if (data.prop == 3) SetHeroToBase3(hps);
-                    else if (data.prop == 4) SetHeroToBase4(hps);
+                    if (data.prop == 1) SetHeroToBase1(heroPrefs);
+                    else if (data.prop == 2) SetHeroToBase2(heroPrefs);
+                    else if (data.prop == 3) SetHeroToBase3(heroPrefs);
+                    else if (data.prop == 4) SetHeroToBase4(heroPrefs);
                 }
 
-                headHorizontalDict.Add(hps.id, head);
+                headHorizontalDict.Add(heroPrefs.id, head);
             }
         }
 
@@ -200,11 +200,11 @@ public class PopHero : PopBase
         }
     }
 
-    private void SetHeadHorizontal(HeroPrefs hps, DataHeroes dataHero, GameObject head)
+    private void SetHeadHorizontal(HeroPrefs heroPrefs, DataHeroes dataHero, GameObject head)
     {
-        Sprite hd = getHeadSprite(dataHero.head_sprite_name);
+        Sprite headSprite = getHeadSprite(dataHero.head_sprite_name);
         Sprite headback = null;
-        Sprite cardback = null;
+        Sprite levelback = null;
         Sprite starback = null;
 
         // Star 1..6 maps to sprite index star - 1. Any other star leaves the three backgrounds
@@ -213,38 +213,38 @@ public class PopHero : PopBase
         {
             case 1:
                 headback = spriteHeadBack[0];
-                cardback = spriteLevelBack[0];
+                levelback = spriteLevelBack[0];
                 starback = spriteStarBack[0];
                 break;
             case 2:
                 headback = spriteHeadBack[1];
-                cardback = spriteLevelBack[1];
+                levelback = spriteLevelBack[1];
                 starback = spriteStarBack[1];
                 break;
             case 3:
                 headback = spriteHeadBack[2];
-                cardback = spriteLevelBack[2];
+                levelback = spriteLevelBack[2];
                 starback = spriteStarBack[2];
                 break;
             case 4:
                 headback = spriteHeadBack[3];
-                cardback = spriteLevelBack[3];
+                levelback = spriteLevelBack[3];
                 starback = spriteStarBack[3];
                 break;
             case 5:
                 headback = spriteHeadBack[4];
-                cardback = spriteLevelBack[4];
+                levelback = spriteLevelBack[4];
                 starback = spriteStarBack[4];
                 break;
             case 6:
                 headback = spriteHeadBack[5];
-                cardback = spriteLevelBack[5];
+                levelback = spriteLevelBack[5];
                 starback = spriteStarBack[5];
                 break;
         }
 
 
-        head.GetComponent<HeadHorizontal>().SetInfomation(this, hps, headback, hd, starback, cardback, hps.level);
+        head.GetComponent<HeadHorizontal>().SetInfomation(this, heroPrefs, headback, headSprite, starback, levelback, heroPrefs.level);
     }
 
     private void SwitchHorizontalView()
@@ -265,7 +265,7 @@ public class PopHero : PopBase
         }
     }
 
-    //this function everytime upgrade or remove
+    // Called after a hero is upgraded or reset.
 
     public void UpdateHeadHorizontal(string headID, HeroPrefs heroPrefs)
     {

@@ -122,11 +122,11 @@ public class PopHeroAll : PopBase
 
     }
 
-    private void SetItemView(HeroPrefs hps, DataHeroes dataHero, GameObject head)
+    private void SetItemView(HeroPrefs heroPrefs, DataHeroes dataHero, GameObject head)
     {
-        Sprite hd = popHero.getHeadSprite(dataHero.head_sprite_name);
+        Sprite headSprite = popHero.getHeadSprite(dataHero.head_sprite_name);
         Sprite headback = null;
-        Sprite cardback = null;
+        Sprite levelback = null;
         Sprite starback = null;
 
         // Same star mapping as PopHero, reading that popup's sprite arrays.
@@ -134,37 +134,37 @@ public class PopHeroAll : PopBase
         {
             case 1:
                 headback = popHero.spriteHeadBack[0];
-                cardback = popHero.spriteLevelBack[0];
+                levelback = popHero.spriteLevelBack[0];
                 starback = popHero.spriteStarBack[0];
                 break;
             case 2:
                 headback = popHero.spriteHeadBack[1];
-                cardback = popHero.spriteLevelBack[1];
+                levelback = popHero.spriteLevelBack[1];
                 starback = popHero.spriteStarBack[1];
                 break;
             case 3:
                 headback = popHero.spriteHeadBack[2];
-                cardback = popHero.spriteLevelBack[2];
+                levelback = popHero.spriteLevelBack[2];
                 starback = popHero.spriteStarBack[2];
                 break;
             case 4:
                 headback = popHero.spriteHeadBack[3];
-                cardback = popHero.spriteLevelBack[3];
+                levelback = popHero.spriteLevelBack[3];
                 starback = popHero.spriteStarBack[3];
                 break;
             case 5:
                 headback = popHero.spriteHeadBack[4];
-                cardback = popHero.spriteLevelBack[4];
+                levelback = popHero.spriteLevelBack[4];
                 starback = popHero.spriteStarBack[4];
                 break;
             case 6:
                 headback = popHero.spriteHeadBack[5];
-                cardback = popHero.spriteLevelBack[5];
+                levelback = popHero.spriteLevelBack[5];
                 starback = popHero.spriteStarBack[5];
                 break;
         }
 
-        head.GetComponent<HeadHorizontal>().SetInfomation(popHero, hps, headback, hd, starback, cardback, hps.level);
+        head.GetComponent<HeadHorizontal>().SetInfomation(popHero, heroPrefs, headback, headSprite, starback, levelback, heroPrefs.level);
     }
 
 

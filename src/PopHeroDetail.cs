@@ -376,12 +376,12 @@ public class PopHeroDetail : PopBase
         }
         // Damage grows by intelli per level: with atk 10, intelli 3 and level 4, the current
         // damage is 10 + 3*3 = 19 and the next is 22.
-        dmgText1.text = "Normal Damage: " + GetDmg + string.Empty;
+        dmgText1.text = "Normal Damage: " + GetDmg;
         dmgText2.text = "Explosive Damage: " + GetDmg + " x3";
         dmgText3.text = "Cross Damage: " + GetDmg + " x4";
         dmgText4.text = "Skill Damage: " + GetDmg + " xALL";
 
-        nextDmgText1.text = (GetDmg + dataHero.intelli) + string.Empty;
+        nextDmgText1.text = (GetDmg + dataHero.intelli).ToString();
         nextDmgText2.text = (GetDmg + dataHero.intelli) + " x3";
         nextDmgText3.text = (GetDmg + dataHero.intelli) + " x4";
         nextDmgText4.text = (GetDmg + dataHero.intelli) + " xALL";

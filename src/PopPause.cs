@@ -76,7 +76,7 @@ public class PopPause : PopBase
             SoundManager.PlaySoundUI("effect_button1");
             Sound();
         });
-        // timeScale stays 0 here unless ShowLoading or the next scene resets it.
+        // timeScale stays 0 here until the next scene resets it.
         btnBack.onClick.AsObservable().Subscribe(_ =>
         {
             SoundManager.PlaySoundUI("effect_button1");

@@ -98,13 +98,13 @@ public class PopStore : PopBase {
 
 
 		btnBuyCoin1.onClick.AsObservable().Subscribe(_ => {
-			BuyCoin2k();
+			BuyCoin5k();
 		});
 		btnBuyCoin2.onClick.AsObservable().Subscribe(_ => {
-			 BuyCoin10k();
+			 BuyCoin30k();
 		});
 		btnBuyCoin3.onClick.AsObservable().Subscribe(_ => {
-			BuyCoin50k();
+			BuyCoin70k();
 		});
 		btnBuyCoin4.onClick.AsObservable().Subscribe(_ => {
 			BuyCoin150k();
@@ -244,17 +244,17 @@ public class PopStore : PopBase {
 		}
 	}
 
-	void BuyCoin2k() {
+	void BuyCoin5k() {
 		SoundManager.PlaySoundUI("effect_button1");
 		// Hands the store product id to InappController. No coins or diamonds are changed in this
 		// method.
 		InappController.Buy("com.mirorex.gem.blitz.match3.rpg.5000coin");
 	}
-	void BuyCoin10k() {
+	void BuyCoin30k() {
 		SoundManager.PlaySoundUI("effect_button1");
 		InappController.Buy("com.mirorex.gem.blitz.match3.rpg.30000coin");
 	}
-	void BuyCoin50k() {
+	void BuyCoin70k() {
 		SoundManager.PlaySoundUI("effect_button1");
 		InappController.Buy("com.mirorex.gem.blitz.match3.rpg.70000coin");
 	}

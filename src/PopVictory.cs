@@ -37,12 +37,12 @@ public class PopVictory : PopBase {
 	{
 		// Loads the hero prefab by id. The looping "victory" animation is set while MonsterBase
 		// still exists, and then that component is removed from this display copy.
-		GameObject obj = Instantiate(Resources.Load<GameObject>("monster_ingame/" + dataHero.id));
-		obj.transform.SetParent(skeletonRoot, false);
-		obj.transform.localPosition = Vector2.zero;
-		obj.GetComponent<MonsterBase>().SetAnimation("victory", true);
-		if (obj.GetComponent<MonsterBase>())
-			Destroy(obj.GetComponent<MonsterBase>());
+		GameObject monster = Instantiate(Resources.Load<GameObject>("monster_ingame/" + dataHero.id));
+		monster.transform.SetParent(skeletonRoot, false);
+		monster.transform.localPosition = Vector2.zero;
+		monster.GetComponent<MonsterBase>().SetAnimation("victory", true);
+		if (monster.GetComponent<MonsterBase>())
+			Destroy(monster.GetComponent<MonsterBase>());
 		txtName.text = dataHero.namae;
 	}
 

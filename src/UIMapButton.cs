@@ -62,7 +62,7 @@ public class UIMapButton : MonoBehaviour {
     /// </summary>
     public bool IsMapUnlocked {
         get {
-            return mapPrefs.unlock == 1 ? true : false;
+            return mapPrefs.unlock == 1;
         }
     }
 

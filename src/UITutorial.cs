@@ -52,8 +52,8 @@ public class UITutorial : MonoBehaviour {
         fingerImage.transform.DORewind ();
         fingerImage.transform.DOKill ();
 
-        // Type 0 shows the animated finger. Type 1 bobs it down 82 units and type 2 slides it
-        // right 82 units.
+        // Type 0 shows the animated finger. Type 1 bobs it down one tile and type 2 slides it
+        // right one tile.
         if (type == 0) {
             fingerImage.SetActive (false);
             fingerAnimate.SetActive (true);
@@ -63,9 +63,9 @@ public class UITutorial : MonoBehaviour {
             var fingerTrans = fingerImage.GetComponent<RectTransform> ();
             if (type == 1) {
                 // Loops of -1 repeat forever, snapping back to the start every 0.75s.
-                fingerTrans.DOLocalMoveY (fingerTrans.anchoredPosition.y - 82, .75f).SetEase (Ease.Linear).SetLoops (-1, LoopType.Restart);
+                fingerTrans.DOLocalMoveY (fingerTrans.anchoredPosition.y - Board.TILE_HEIGHT, .75f).SetEase (Ease.Linear).SetLoops (-1, LoopType.Restart);
             } else if (type == 2) {
-                fingerTrans.DOLocalMoveX (fingerTrans.anchoredPosition.x + 82, .75f).SetEase (Ease.Linear).SetLoops (-1, LoopType.Restart);
+                fingerTrans.DOLocalMoveX (fingerTrans.anchoredPosition.x + Board.TILE_WIDTH, .75f).SetEase (Ease.Linear).SetLoops (-1, LoopType.Restart);
             }
         }
     }
