@@ -747,9 +747,7 @@ public class Board : MonoBehaviour
                     {
                         GameObject fillPiece = Instantiate(randomPiece.gameObject);
                         MakeGemPiece(fillPiece, i, j, falseYOffset);
-                        var fillPieceTemp = fillPiece.GetComponent<Piece>();
-
-                        addedPieces.Add(fillPieceTemp);
+                        addedPieces.Add(fillPiece.GetComponent<Piece>());
                     }
                 }
             }
