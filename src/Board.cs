@@ -1492,7 +1492,7 @@ public class Board : MonoBehaviour
         {
             for (int j = 0; j < Colums; j++)
             {
-                if (matches.Contains(m_Pieces[i, j]))
+                if (matches.ContainsNoAlloc(m_Pieces[i, j]))
                 {
                     continue;
                 }

@@ -9,7 +9,10 @@ public class PopDragonUpgradeConfirm : PopConfirmBase
     PopDragonDetail popDragonDetail;
     DragonPrefs dragonPrefs;
 
-
+    int Cost
+    {
+        get { return GameData.instance.GetDataDragonById(dragonPrefs.id).cost[dragonPrefs.level]; }
+    }
 
     private void SetMessage()
     {
@@ -17,7 +20,7 @@ public class PopDragonUpgradeConfirm : PopConfirmBase
         {
             // Shows the same cost entry as textCost on the detail board: cost[level] for the
             // current level.
-            txtMessage.text = "" + GameData.instance.GetDataDragonById(dragonPrefs.id).cost[dragonPrefs.level];
+            txtMessage.text = "" + Cost;
         }
     }
 
@@ -33,7 +36,7 @@ public class PopDragonUpgradeConfirm : PopConfirmBase
     {
         // With enough coins, pays the shown cost and raises the level, then redraws the detail
         // board so its labels and cost follow it.
-        int cost = GameData.instance.GetDataDragonById(dragonPrefs.id).cost[dragonPrefs.level];
+        int cost = Cost;
         if (GamePlayerPrefs.coin.Value >= cost)
         {
             GamePlayerPrefs.coin.Value -= cost;
